@@ -194,9 +194,10 @@ public class GridTile : MonoBehaviour
                     t.SetManualDragMove(true);
                 }
 
-                if (ChildObj.Piece != GridObject.PieceType.Blank)
+                if (ChildObj.Piece != GridObject.PieceType.Pawn)
                 {
-                    // A black piece reveals bottom hazards, a white one top hazards.
+                    // Every piece but a pawn is warned off the far row: a black piece reveals
+                    // bottom hazards, a white one top hazards.
                     if (ChildObj.IsBlack)
                     {
                         EventManager.HazardReveal(HazardOverlayController.HazardPosition.bottom);

@@ -259,8 +259,8 @@ public static class MoveCalculator
     }
 
     /// <summary>
-    /// Keeps tiles that exist, are open, are unlocked and are empty or enemy-held. Non-blank pieces
-    /// also require a tile beyond in their forward direction, so the last row is never a target.
+    /// Keeps tiles that exist, are open, are unlocked and are empty or enemy-held. Pieces other than
+    /// pawns also require a tile beyond in their forward direction, so only a pawn reaches the far row.
     /// </summary>
     public static List<GridTile> SanitizeList(GridObject _obj, List<GridTile> _tiles)
     {
@@ -272,14 +272,13 @@ public static class MoveCalculator
             {
                 if (t.ChildObj == false || t.ChildObj.IsBlack != _obj.IsBlack)
                 {
-                    if (_obj.Piece == GridObject.PieceType.Blank)
+                    if (_obj.Piece == GridObject.PieceType.Pawn)
                     {
                         temp.Add(t);
                     }
                     else
                     {
-                        // When a piece is neither Blank nor a regular piece both checks can pass,
-                        // but colour makes them exclusive, so a tile is added at most once.
+                        // Colour makes the two checks exclusive, so a tile is added at most once.
                         if (t != null && _obj.IsBlack && t.Neighbors.S != null)
                         {
                             temp.Add(t);
