@@ -99,6 +99,16 @@ namespace UnityEngine
             }
             return default(T);
         }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (Component component in Components)
+            {
+                if (component is T match && !component.Destroyed) found.Add(match);
+            }
+            return found.ToArray();
+        }
     }
 
     public class Component : Object

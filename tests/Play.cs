@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh game for each test: the statics of the game and of the engine stand-in set back as a new
+/// process would have them, a save folder of its own, and the start's scene.
+/// </summary>
+public static class Play
+{
+    public static Host Fresh(string _saveFolder = null)
+    {
+        ResetStatics();
+        Engine.PersistentDataPath = _saveFolder ?? Directory.CreateTempSubdirectory().FullName;
+        Engine.Errors.Clear();
+        return new Host();
+    }
+
+    /// <summary>
+    /// A level started from the level select, the splash and menu passed as a player would.
+    /// </summary>
+    public static Host Level(string _code, int _seed = 1, string _saveFolder = null)
+    {
+        Host host = Fresh(_saveFolder);
+        UnityEngine.Random.InitState(_seed);
+        host.Run("key");
+        host.Run("button BtnLevelSelect");
+        GUIUtility.systemCopyBuffer = _code;
+        host.Run("button BtnCustomLevel");
+        return host;
+    }
+
+    static Dictionary<FieldInfo, object> Initial;
+
+    // The first call records each static's first value; later calls put copies of them back.
+    static void ResetStatics()
+    {
+        bool first = Initial == null;
+        Initial ??= new Dictionary<FieldInfo, object>();
+        foreach (Assembly assembly in new[] { typeof(GameManager).Assembly, typeof(Engine).Assembly })
+        {
+            foreach (Type type in assembly.GetTypes())
+            {
+                if (type.IsGenericTypeDefinition || type.Name.Contains('<')) continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsLiteral || field.IsInitOnly) continue;
+                    if (first) Initial[field] = Copy(field.GetValue(null));
+                    else field.SetValue(null, Copy(Initial[field]));
+                }
+            }
+        }
+    }
+
+    static object Copy(object _value)
+    {
+        if (_value is Array array) return array.Clone();
+        if (_value is ICollection collection && collection.Count == 0) return Activator.CreateInstance(_value.GetType());
+        if (_value is IList) return Activator.CreateInstance(_value.GetType(), _value);
+        return _value;
+    }
+}
