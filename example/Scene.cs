@@ -176,7 +176,11 @@ public static class Scene
         card.StarDisplay = Ui("StarDisplay", card.transform).AddComponent<Image>();
         levelSelect.LevelObjectTemplate = card;
 
-        states.AddComponent<StateStyleSelect>().StyleSelect = Ui("StyleSelect", canvas);
+        StyleSelectController style = Ui("StyleSelect", canvas).AddComponent<StyleSelectController>();
+        states.AddComponent<StateStyleSelect>().StyleSelect = style.gameObject;
+        style.SpriteSetText = Label(style.transform, "SpriteSetText");
+        style.TileSetText = Label(style.transform, "TileSetText");
+        style.StarsText = Label(style.transform, "StarsText");
 
         StateGameplay stateGameplay = states.AddComponent<StateGameplay>();
         Transform gameplay = Ui("Gameplay", canvas).transform;
@@ -211,6 +215,19 @@ public static class Scene
         ManualMovePiece manualMove = Ui("ManualMovePiece", gameplay).AddComponent<ManualMovePiece>();
         manualMove.MainCam = cam;
         manualMove.CancelBtn = Ui("CancelBtn", manualMove.transform).AddComponent<Button>();
+
+        RadialMenu radial = Ui("RadialMenu", gameplay).AddComponent<RadialMenu>();
+        radial.MainCam = cam;
+        radial.ButtonCenter = Ui("ButtonCenter", radial.transform);
+        radial.MoveButton = Choice(radial.ButtonCenter.transform, "MoveButton", "Move");
+        radial.AbilityButton = Choice(radial.ButtonCenter.transform, "AbilityButton", "Ability");
+        radial.UnlockButton = Choice(radial.ButtonCenter.transform, "UnlockButton", "Unlock (3)");
+        radial.PromoteButtons = Ui("PromoteButtons", radial.ButtonCenter.transform);
+        foreach (string promote in new[] { "Knight (3)", "Bishop (3)", "Rook (5)", "Queen (9)", "King (12)" })
+        {
+            Choice(radial.PromoteButtons.transform, "Promote" + promote.Split(' ')[0], "Promote: " + promote);
+        }
+        Choice(radial.ButtonCenter.transform, "CloseButton", "Close");
 
         BuildEditor(states.AddComponent<StateLevelCreator>(), canvas, cam);
         states.GetComponent<StateLevelCreator>().LevelEditorGrid = editorGrid.gameObject;
@@ -312,6 +329,14 @@ public static class Scene
     }
 
     static Text Label(Transform _parent, string _name) => Ui(_name, _parent).AddComponent<Text>();
+
+    // A button with its caption.
+    static GameObject Choice(Transform _parent, string _name, string _caption)
+    {
+        GameObject button = Ui(_name, _parent, typeof(Button));
+        button.AddComponent<Text>().text = _caption;
+        return button;
+    }
 
     static Slider Slider(Transform _parent, string _name, float _min, float _max, float _value)
     {

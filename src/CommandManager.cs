@@ -52,8 +52,7 @@ public class CommandManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks every queued command complete but leaves them in the list, so they are still dequeued
-    /// and executed later.
+    /// Marks every queued command complete and empties the queue, so none of them runs.
     /// </summary>
     public static void ClearQueue()
     {
@@ -61,6 +60,7 @@ public class CommandManager : MonoBehaviour
         {
             cmd.Complete();
         }
+        CommandQueue.Clear();
     }
 
     /// <summary>

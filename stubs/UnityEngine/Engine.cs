@@ -148,24 +148,26 @@ namespace UnityEngine
             Console.Error.WriteLine(_e);
         }
 
+        // Awake the first time a component is active in the hierarchy, then OnEnable each time.
         internal static void Wake(Component _c)
         {
-            if (_c.Awoken || _c.Destroyed) return;
-            _c.Awoken = true;
-            Send(_c, "Awake");
+            if (_c.Destroyed) return;
+            if (!_c.Awoken)
+            {
+                _c.Awoken = true;
+                Send(_c, "Awake");
+            }
+            if (_c is MonoBehaviour script && script.enabled && _c.gameObject.activeInHierarchy) Send(_c, "OnEnable");
         }
 
-        // Awake for every component that has just become active in the hierarchy, parents first.
+        // Wakes every component that has just become active in the hierarchy, parents first.
         private static void Activate(GameObject _go)
         {
             if (!_go.activeInHierarchy) return;
             foreach (Component c in _go.Components.ToArray())
             {
-                if (!c.Awoken)
-                {
-                    Wake(c);
-                    if (!_go.activeInHierarchy) return;
-                }
+                Wake(c);
+                if (!_go.activeInHierarchy) return;
             }
             foreach (Transform child in _go.transform.Children.ToArray())
             {
