@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,15 +26,48 @@ public static class Play
     /// <summary>
     /// A level started from the level select, the splash and menu passed as a player would.
     /// </summary>
-    public static Host Level(string _code, int _seed = 1, string _saveFolder = null)
+    public static Host Level(string _code, int _seed = 1, string _saveFolder = null, int _difficulty = 1)
     {
         Host host = Fresh(_saveFolder);
         UnityEngine.Random.InitState(_seed);
         host.Run("key");
         host.Run("button BtnLevelSelect");
+        while (GameManager.PlayerData.Data.DifficultySelection != _difficulty) host.Run("button BtnDifficulty");
         GUIUtility.systemCopyBuffer = _code;
         host.Run("button BtnCustomLevel");
         return host;
+    }
+
+    public static GridTile Tile(int _x, int _y) => GridManager.Ini.GridTiles[_x, _y];
+
+    // Puts a piece on the board through the game's spawn event.
+    public static GridObject Spawn(int _x, int _y, bool _isBlack, GridObject.PieceType _type)
+    {
+        EventManager.SpawnPiece(new Vector2Int(_x, _y), _isBlack, _type);
+        return Tile(_x, _y).ChildObj;
+    }
+
+    // Frames until the condition holds.
+    public static void Until(Host _host, Func<bool> _condition)
+    {
+        for (int i = 0; i < 3000 && !_condition(); i++) _host.Frames(1);
+        Assert.True(_condition());
+    }
+
+    public static void EndTurn(Host _host)
+    {
+        _host.Run("button BtnAdvance");
+        Until(_host, () => !GameManager.LockInteraction && CommandManager.CommandQueue.Count == 0);
+    }
+
+    // The text of the active Text object with that name, or null.
+    public static string Text(Host _host, string _name)
+    {
+        foreach (Component c in _host.Active<Text>())
+        {
+            if (c.name == _name) return ((Text)c).text;
+        }
+        return null;
     }
 
     static Dictionary<FieldInfo, object> Initial;
