@@ -62,7 +62,7 @@ public class BoardRules
         Assert.Equal(new[] { "2,3", "3,3", "4,3", "5,0", "5,2", "5,4", "6,3", "7,3" }, Moves(rook));
 
         GridObject bishop = Play.Spawn(1, 3, false, Bishop);
-        Assert.Equal(new[] { "0,2", "0,4", "2,4", "3,1", "4,0" }, Moves(bishop));
+        Assert.Equal(new[] { "0,2", "0,4", "2,2", "2,4", "3,1", "4,0" }, Moves(bishop));
         Assert.DoesNotContain("3,5", bishop.LegalMoves(false).Select(t => t.GridPos.x + "," + t.GridPos.y));
     }
 
