@@ -47,6 +47,24 @@ public static class Play
         return Tile(_x, _y).ChildObj;
     }
 
+    /// <summary>
+    /// Wins a level started from "8,4|1,8|^" with the seed 2: a pawn placed, moved up two, and
+    /// after the first wave moved onto the top row, which it locks.
+    /// </summary>
+    public static void Win(Host _host)
+    {
+        _host.Run("click 5 0");
+        _host.Run("drag 5 0 5 2");
+        EndTurn(_host);
+        _host.Run("drag 5 2 5 3");
+        Assert.Equal("You win!", Text(_host, "GameOverHero"));
+    }
+
+    // The save file of the folder's game, as the game reads it.
+    public static SaveFile Save(string _folder) => JsonUtility.FromJson<SaveFile>(File.ReadAllText(Directory.GetFiles(_folder, "*.dat")[0]));
+
+    public static string State() => GameStateManager.StateQueue.Peek().ToString();
+
     // Frames until the condition holds.
     public static void Until(Host _host, Func<bool> _condition)
     {
