@@ -1,0 +1,130 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static GridObject.PieceType;
+
+public class RadialMenuTests
+{
+    static string[] Choices(Host _host) => _host.Active<UnityEngine.UI.Button>().Where(b => b.transform.parent.parent.name == "RadialMenu" || b.transform.parent.name == "PromoteButtons").Select(b => b.name).ToArray();
+
+    [Fact]
+    public void PawnMenuMovesItAndPromotesItWhenPaidOnly()
+    {
+        Host host = Play.Level("8,8|3,3|^");
+        host.Run("click 3 0");
+        host.Run("click 3 0");
+        Assert.Equal(new[] { "MoveButton", "PromoteKnight", "PromoteBishop", "PromoteRook", "PromoteQueen", "PromoteKing", "CloseButton" }, Choices(host));
+        host.Run("button BtnMove");
+        Assert.Empty(Choices(host));
+        host.Run("click 3 2");
+        Assert.Equal(Pawn, Play.Tile(3, 2).ChildObj.Piece);
+        Assert.Equal(2, GameManager.Stats.Actions);
+
+        GameManager.SetMaterial(4);
+        host.Run("click 3 2");
+        host.Run("button BtnPromote 3");
+        Assert.Equal((Pawn, 4), (Play.Tile(3, 2).ChildObj.Piece, GameManager.Material));
+        host.Run("click 3 2");
+        host.Run("button BtnPromote 2");
+        Assert.Equal((Bishop, false, 1), (Play.Tile(3, 2).ChildObj.Piece, Play.Tile(3, 2).ChildObj.IsBlack, GameManager.Material));
+        Assert.Equal((1, 3), (GameManager.Stats.PawnsUpgraded, GameManager.Stats.Actions));
+        Assert.Contains(" 2 | .       .       .       wB2", host.Show());
+    }
+
+    [Fact]
+    public void LockedBottomTileIsUnlockedForThree()
+    {
+        Host host = Play.Level("8,8|3,3|^");
+        Play.Tile(2, 0).LockTile(true);
+        GameManager.SetMaterial(3);
+        host.Run("click 2 0");
+        Assert.Equal(new[] { "UnlockButton", "CloseButton" }, Choices(host));
+        host.Run("button BtnUnlock");
+        Assert.False(Play.Tile(2, 0).Locked);
+        Assert.Equal(0, GameManager.Material);
+        Assert.Empty(Play.Tile(2, 0).transform.Cast<Transform>().Where(t => t.GetComponent<LockedTileSprite>()));
+    }
+
+    [Fact]
+    public void KnightTramplesTwiceForFree()
+    {
+        Host host = Play.Level("8,8|3,3|^");
+        GridObject knight = Play.Spawn(3, 3, false, Knight);
+        Play.Spawn(4, 5, true, Pawn);
+        Play.Spawn(6, 6, true, Pawn);
+        GameManager.SetMaterial(0);
+        host.Run("click 3 3");
+        Assert.Equal(new[] { "MoveButton", "AbilityButton", "CloseButton" }, Choices(host));
+        host.Run("button BtnAbility");
+        host.Run("click 4 5");
+        host.Run("click 6 6");
+        Assert.Same(knight, Play.Tile(6, 6).ChildObj);
+        Assert.Equal((2, 0), (GameManager.Stats.CapPawn, GameManager.Material));
+        Assert.False(GameManager.LockInteraction);
+    }
+
+    [Fact]
+    public void BishopHealsItsNeighboursOnApproval()
+    {
+        Host host = Play.Level("8,8|3,3|^");
+        GridObject bishop = Play.Spawn(3, 3, false, Bishop);
+        GridObject rook = Play.Spawn(3, 5, false, Rook);
+        bishop.TakeDamage(1);
+        rook.TakeDamage(3);
+        GameManager.SetMaterial(2);
+        host.Run("click 3 3");
+        Assert.DoesNotContain("AbilityButton", Choices(host));
+        host.Run("button BtnClose");
+        GameManager.SetMaterial(3);
+        host.Run("click 3 3");
+        host.Run("button BtnAbility");
+        host.Run("button AbilityApprove");
+        Assert.Equal((2, 4, 0), (bishop.Health, rook.Health, GameManager.Material));
+    }
+
+    [Fact]
+    public void RookSkewersAlongThePickedLine()
+    {
+        Host host = Play.Level("8,8|3,3|^");
+        GridObject rook = Play.Spawn(3, 3, false, Rook);
+        GameManager.SetMaterial(3);
+        host.Run("click 3 3");
+        host.Run("button BtnAbility");
+        host.Run("click 3 5");
+        host.Frames(60);
+        Assert.Same(rook, Play.Tile(3, 6).ChildObj);
+        Assert.Equal(0, GameManager.Material);
+        Assert.False(GameManager.LockInteraction);
+    }
+
+    [Fact]
+    public void QueenBurstHitsEveryBlackPieceInHerLines()
+    {
+        Host host = Play.Level("8,8|3,3|^");
+        Play.Spawn(3, 3, false, Queen);
+        GridObject rook = Play.Spawn(3, 6, true, Rook);
+        Play.Spawn(6, 6, true, Pawn);
+        GameManager.SetMaterial(5);
+        host.Run("click 3 3");
+        host.Run("button BtnAbility");
+        host.Run("button AbilityApprove");
+        host.Frames(60);
+        Assert.Equal(1, rook.Health);
+        Assert.Null(Play.Tile(6, 6).ChildObj);
+        Assert.Equal(0, GameManager.Material);
+    }
+
+    [Fact]
+    public void KingSwapsWithAnotherWhitePiece()
+    {
+        Host host = Play.Level("8,8|3,3|^");
+        GridObject king = Play.Spawn(3, 3, false, King);
+        GridObject pawn = Play.Spawn(5, 1, false, Pawn);
+        GameManager.SetMaterial(3);
+        host.Run("click 3 3");
+        host.Run("button BtnAbility");
+        host.Run("click 5 1");
+        Assert.Equal((king, pawn), (Play.Tile(5, 1).ChildObj, Play.Tile(3, 3).ChildObj));
+        Assert.Equal(0, GameManager.Material);
+    }
+}
