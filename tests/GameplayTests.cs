@@ -25,6 +25,13 @@ public class GameplayTests
         host.Run("button BtnCustomLevel");
         Assert.Equal("Gameplay", Play.State());
         Assert.Equal("9,oops|^", Play.Text(host, "LoadErrorText"));
+
+        // A good header with an effect off the board.
+        host.Run("button BtnExitGame");
+        host.Run("clipboard 8,8|3,3|^B,1,1|B,99,1");
+        host.Run("button BtnCustomLevel");
+        Assert.Equal("8,8|3,3|^B,1,1|B,99,1", Play.Text(host, "LoadErrorText"));
+        Assert.True(Play.Tile(1, 1).Blocked);
     }
 
     [Fact]

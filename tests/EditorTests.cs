@@ -1,0 +1,101 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EditorTests
+{
+    static Host Editor()
+    {
+        Host host = Play.Fresh();
+        host.Run("key");
+        host.Run("button BtnLevelSelect");
+        host.Run("button BtnCreateLevel");
+        return host;
+    }
+
+    static bool Shown(Host _host, string _name) => _host.Active<Transform>().Any(t => t.name == _name);
+
+    [Fact]
+    public void EditorBuildsABoardAndWritesEachTileEffectIntoTheCode()
+    {
+        Host host = Editor();
+        Assert.Equal("LevelEditor", Play.State());
+        Assert.Equal("8", Play.Text(host, "GridXText"));
+        host.Run("set GridXSlider 10");
+        host.Run("set GridWinSlider 9");
+        Assert.Equal("9", Play.Text(host, "GridWinText"));
+        host.Run("set GridXSlider 5");
+        host.Run("set GridYSlider 9");
+        Assert.Equal(("5", "9", "5"), (Play.Text(host, "GridXText"), Play.Text(host, "GridYText"), Play.Text(host, "GridWinText")));
+        host.Run("set GridLoseSlider 2");
+        host.Run("button BtnGenerateGrid");
+        Assert.Equal("5,9|5,2|^", Play.Text(host, "LevelCode"));
+
+        host.Run("hover 2 0");
+        Assert.False(Shown(host, "EditPrompt(Clone)"));
+        host.Run("hover 2 3");
+        Assert.True(Shown(host, "EditPrompt(Clone)"));
+        host.Run("click 2 3");
+        Assert.Equal("Editing tile 2, 3", Play.Text(host, "HeaderText"));
+        Assert.False(Shown(host, "BeamSelect"));
+        host.Run("button BtnSetBlocked");
+        host.Run("button BtnConfirm");
+        Assert.Equal("5,9|5,2|^B,2,3", Play.Text(host, "LevelCode"));
+
+        foreach (string[] edit in new[]
+        {
+            new[] { "click 1 2", "button BtnSetSpikes", "set SpikesToggle true" },
+            new[] { "click 3 4", "button BtnSetConveyer", "set ConveyerDropdown 2" },
+            new[] { "click 0 3", "button BtnSetLaser", "set LaserDropdown 1" },
+            new[] { "click 2 3", "button BtnSetEmpty" },
+        })
+        {
+            foreach (string command in edit) host.Run(command);
+            host.Run("button BtnConfirm");
+        }
+        Assert.Equal("5,9|5,2|^L,3,E,N,S|S,1,2,T|C,3,4,S", Play.Text(host, "LevelCode"));
+
+        host.Run("click 1 5");
+        host.Run("button BtnSetPortal");
+        host.Run("button BtnSetPortalExit");
+        Assert.False(Shown(host, "TileEditorMenu"));
+        Assert.False(((LevelEditorUI)host.Active<LevelEditorUI>().Single()).NewGridButton.interactable);
+        host.Run("button CancelPortalInterface");
+        Assert.True(Shown(host, "TileEditorMenu"));
+        Assert.Equal("exit: (n/a)", Play.Text(host, "PortalOutPosition"));
+        host.Run("button BtnSetPortalExit");
+        host.Run("click 3 6");
+        Assert.Equal("5,9|5,2|^L,3,E,N,S|S,1,2,T|P,1,5,3,6|C,3,4,S", Play.Text(host, "LevelCode"));
+        Assert.True(((LevelEditorUI)host.Active<LevelEditorUI>().Single()).NewGridButton.interactable);
+
+        host.Run("button BtnCopyToClipboard");
+        Assert.Equal(Play.Text(host, "LevelCode"), GUIUtility.systemCopyBuffer);
+        Assert.Null(Play.Text(host, "LongerThanTweet"));
+        host.Run("clipboard 14,10|3,3|^" + string.Join("|", Enumerable.Range(1, 12).SelectMany(x => Enumerable.Range(1, 8).Select(y => "B," + x + "," + y))));
+        host.Run("button BtnLoadFromClipboard");
+        Assert.Equal("14", Play.Text(host, "GridXText"));
+        Assert.True(Play.Text(host, "LevelCode").Length > 275);
+        Assert.NotNull(Play.Text(host, "LongerThanTweet"));
+
+        host.Run("clipboard 8,8|3,3|^B,99,1");
+        host.Run("button BtnLoadFromClipboard");
+        Assert.Equal("8,8|3,3|^B,99,1", Play.Text(host, "LoadMapErrorText"));
+        host.Run("button BtnCloseMapError");
+        Assert.False(GridManagerLevelEditor.GridLoaded);
+        Assert.Null(Play.Text(host, "LoadMapErrorText"));
+
+        host.Run("button BtnExitEditor");
+        Assert.Equal("LevelSelect", Play.State());
+    }
+
+    [Fact]
+    public void CodeLoadedInTheEditorComesBackTheSame()
+    {
+        Host host = Editor();
+        string code = "8,8|3,2|^L,4,E,N,S|P,1,2,6,5|B,2,3|S,3,3,F|C,6,3,W";
+        host.Run("clipboard " + code);
+        host.Run("button BtnLoadFromClipboard");
+        Assert.Equal(code, Play.Text(host, "LevelCode"));
+        Assert.Equal(GridTileLevelEditor.GridTileEditorEffect.PortalOut, GridManagerLevelEditor.Ini.GridTiles[6, 5].Effect);
+    }
+}
