@@ -35,11 +35,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D _texture, Rect _rect, Vector2 _pivot, float _pixelsPerUnit)
         {
-            return new Sprite { texture = _texture };
+            return new Sprite();
         }
     }
 
@@ -58,7 +56,6 @@ namespace UnityEngine
     {
         private Material OwnMaterial;
 
-        public bool enabled { get; set; } = true;
         public Material material => OwnMaterial ?? (OwnMaterial = new Material());
     }
 
@@ -86,7 +83,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int _index, Vector3 _position) => Positions[_index] = _position;
-        public Vector3 GetPosition(int _index) => Positions[_index];
 
         public void SetPositions(Vector3[] _positions)
         {
@@ -105,7 +101,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
         public Vector2 offset { get; set; }
     }
 

@@ -45,8 +45,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>
         /// Passing typeof(RectTransform) gives the object a RectTransform, as a UI object has.
         /// </summary>
