@@ -17,7 +17,7 @@ namespace UnityEngine
         public static bool MouseButton;
         public static bool AnyKey;
         public static Vector2 ScrollDelta;
-        public static string PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "Game");
+        public static string PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "unity3d", "Game");
         public static string Version = "1.0";
 
         // What the host reads.
