@@ -22,7 +22,6 @@ namespace UnityEngine
 
         // What the host reads.
         public static bool QuitRequested;
-        public static int FrameCount;
         public static float GameTime;
         /// <summary>
         /// Exceptions thrown by the game's callbacks; each is printed and the frame goes on.
@@ -55,7 +54,6 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
-            FrameCount++;
             GameTime += DeltaTime;
 
             RunStarts();

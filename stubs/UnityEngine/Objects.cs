@@ -29,7 +29,6 @@ namespace UnityEngine
         public static implicit operator bool(Object _o) => !IsNull(_o);
         public override bool Equals(object _o) => ReferenceEquals(this, _o);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static T Instantiate<T>(T _original) where T : Object => (T)Engine.Instantiate(_original, null, false);
         public static T Instantiate<T>(T _original, Transform _parent) where T : Object => (T)Engine.Instantiate(_original, _parent, true);
