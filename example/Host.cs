@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -132,30 +132,34 @@ public class Host
     }
 
     /// <summary>
-    /// Clicks the control whose handler is NAME on an active object, with the handler's one
-    /// argument where it takes one.
+    /// The control of that name on screen and enabled, or null with the reason why not.
+    /// </summary>
+    T Control<T>(string _name, out string _refusal) where T : Selectable
+    {
+        T[] controls = Active<T>().Cast<T>().Where(c => c.name == _name).ToArray();
+        T control = controls.FirstOrDefault(c => c.interactable);
+        _refusal = control ? "" : _name + (controls.Length > 0 ? " isn't enabled\n" : " isn't on screen\n");
+        return control;
+    }
+
+    /// <summary>
+    /// Clicks the button named NAME, or NAME and its handler's argument, through its onClick.
     /// </summary>
     string Button(string _name, string _arg)
     {
-        foreach (Component c in Active<MonoBehaviour>())
+        Button button = Control<Button>(_arg == null ? _name : _name + " " + _arg, out string refusal);
+        if (!button) return refusal;
+        try
         {
-            MethodInfo handler = c.GetType().GetMethod(_name, BindingFlags.Instance | BindingFlags.Public);
-            if (handler == null) continue;
-            ParameterInfo[] parameters = handler.GetParameters();
-            object[] args = parameters.Length == 0 ? null : new[] { Convert.ChangeType(_arg, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
-            try
-            {
-                handler.Invoke(c, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                Engine.Errors.Add(e.InnerException);
-                Console.Error.WriteLine(e.InnerException);
-            }
-            Frames(SettleFrames);
-            return "";
+            button.onClick.Invoke();
         }
-        return "No active control for " + _name + "\n";
+        catch (Exception e)
+        {
+            Engine.Errors.Add(e);
+            Console.Error.WriteLine(e);
+        }
+        Frames(SettleFrames);
+        return "";
     }
 
     /// <summary>
@@ -163,26 +167,23 @@ public class Host
     /// </summary>
     string Set(string _name, string _value)
     {
-        foreach (Component c in Active<Selectable>())
-        {
-            if (c.name != _name) continue;
-            if (c is Slider slider) slider.value = float.Parse(_value, CultureInfo.InvariantCulture);
-            if (c is Toggle toggle) toggle.isOn = bool.Parse(_value);
-            if (c is Dropdown dropdown) dropdown.value = int.Parse(_value);
-            Frames(SettleFrames);
-            return "";
-        }
-        return "No active control named " + _name + "\n";
+        Selectable control = Control<Selectable>(_name, out string refusal);
+        if (control is Slider slider) slider.value = float.Parse(_value, CultureInfo.InvariantCulture);
+        if (control is Toggle toggle) toggle.isOn = bool.Parse(_value);
+        if (control is Dropdown dropdown) dropdown.value = int.Parse(_value);
+        if (control) Frames(SettleFrames);
+        return refusal;
     }
 
     /// <summary>
-    /// The screen as text: the front state, the active texts, the images that carry information and
-    /// the board.
+    /// The screen as text: the front state, the buttons, the active texts, the images that carry
+    /// information and the board.
     /// </summary>
     public string Show()
     {
         StringBuilder sb = new StringBuilder();
         sb.AppendLine("State: " + GameStateManager.StateQueue.Peek());
+        sb.AppendLine("Buttons: " + string.Join(", ", Active<Button>().Select(b => b.name + (((Button)b).interactable ? "" : " (disabled)"))));
         foreach (Component c in Active<Graphic>())
         {
             if (c is Text text && text.text != "")

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
 /// Builds the game's scene as the engine's scene file would: every object with the fields its code
-/// uses, under an inactive root that is activated last, so each Awake finds its fields set. The
-/// content is placeholder: blank sprites and silent clips named after their fields.
+/// uses, under an inactive root that is activated last, so each Awake finds its fields set, and
+/// each button joined to its handler. The content is placeholder: blank sprites and silent clips
+/// named after their fields.
 /// </summary>
 public static class Scene
 {
@@ -136,13 +138,18 @@ public static class Scene
         StateMenu stateMenu = states.AddComponent<StateMenu>();
         MenuController menu = Ui("MainMenu", canvas).AddComponent<MenuController>();
         stateMenu.MainMenu = menu.gameObject;
-        menu.MusicButton = Label(menu.transform, "MusicButton");
-        menu.SFXButton = Label(menu.transform, "SFXButton");
-        menu.WindowedButton = Label(menu.transform, "WindowedButton");
+        Press(menu.transform, menu.BtnLevelSelect);
+        Press(menu.transform, menu.BtnDifficulty);
+        menu.MusicButton = Label(Press(menu.transform, menu.BtnMusic).transform, "MusicButton");
+        menu.SFXButton = Label(Press(menu.transform, menu.BtnSFX).transform, "SFXButton");
+        menu.WindowedButton = Label(Press(menu.transform, menu.BtnWindowed).transform, "WindowedButton");
+        Press(menu.transform, menu.BtnShowCredits);
+        Press(menu.transform, menu.BtnQuit);
         menu.VersionDisplay = Label(menu.transform, "VersionDisplay");
         Ui("BackgroundUp", menu.transform).AddComponent<BackgroundLoop>().MoveUp = true;
         Ui("BackgroundDown", menu.transform).AddComponent<BackgroundLoop>();
         stateMenu.CreditsPopup = menu.Credits = Ui("Credits", canvas);
+        Press(menu.Credits.transform, menu.BtnHideCredits);
         menu.PatreonNames = Ui("PatreonNames", menu.Credits.transform).AddComponent<PatreonNames>();
         menu.PatreonNames.Names = new List<string> { "Ada", "Grace", "Alan", "Edsger" };
         GameObject patreonName = Ui("PatreonName", menu.PatreonNames.transform, typeof(Text));
@@ -151,8 +158,8 @@ public static class Scene
 
         TutorialManager tutorial = Ui("Tutorial", canvas).AddComponent<TutorialManager>();
         stateMenu.TutorialPopup = tutorial.gameObject;
-        tutorial.PrevButton = Ui("PrevButton", tutorial.transform).AddComponent<Button>();
-        tutorial.NextButton = Ui("NextButton", tutorial.transform).AddComponent<Button>();
+        tutorial.PrevButton = Press(tutorial.transform, tutorial.BtnPrevPage);
+        tutorial.NextButton = Press(tutorial.transform, tutorial.BtnNextPage);
         tutorial.TutorialPage = Ui("TutorialPage", tutorial.transform).AddComponent<Image>();
         tutorial.TutorialPages = new[] { Placeholder("TutorialPage1"), Placeholder("TutorialPage2"), Placeholder("TutorialPage3") };
 
@@ -161,12 +168,19 @@ public static class Scene
         levelSelectPanel.SetActive(false);
         states.AddComponent<StateLevelSelect>().LevelSelect = levelSelectPanel;
         LevelSelectController levelSelect = levelSelectPanel.AddComponent<LevelSelectController>();
-        levelSelect.DifficultyButton = Label(levelSelectPanel.transform, "DifficultyButton");
-        levelSelect.OtherDifficultyButton = Label(levelSelectPanel.transform, "OtherDifficultyButton");
         levelSelect.Tutorial = tutorial.gameObject;
+        Press(tutorial.transform, levelSelect.BtnHideTutorial);
         levelSelect.LevelSelect = Ui("Levels", levelSelectPanel.transform);
         levelSelect.LevelSelectButtons = Ui("LevelSelectButtons", levelSelectPanel.transform);
+        Press(levelSelect.LevelSelectButtons.transform, levelSelect.BtnStartGame);
+        levelSelect.DifficultyButton = Label(Press(levelSelect.LevelSelectButtons.transform, levelSelect.BtnDifficulty).transform, "DifficultyButton");
         levelSelect.OtherSelectButtons = Ui("OtherSelectButtons", levelSelectPanel.transform);
+        Press(levelSelect.OtherSelectButtons.transform, levelSelect.BtnCustomLevel);
+        levelSelect.OtherDifficultyButton = Label(Press(levelSelect.OtherSelectButtons.transform, levelSelect.BtnDifficulty).transform, "OtherDifficultyButton");
+        foreach (UnityAction handler in new UnityAction[] { levelSelect.BtnPrev, levelSelect.BtnNext, levelSelect.BtnShowTutorial, levelSelect.BtnCreateLevel, levelSelect.BtnSwapSprites, levelSelect.BtnReturnToMenu })
+        {
+            Press(levelSelectPanel.transform, handler);
+        }
         levelSelect.IconBackground = Ui("IconBackground", levelSelectPanel.transform);
         levelSelect.MenuPieceTemplate = Ui("MenuPiece", prefabs, typeof(Image)).AddComponent<LevelSelectPieces>();
         levelSelect.TutorialManager = tutorial;
@@ -181,21 +195,30 @@ public static class Scene
         style.SpriteSetText = Label(style.transform, "SpriteSetText");
         style.TileSetText = Label(style.transform, "TileSetText");
         style.StarsText = Label(style.transform, "StarsText");
+        foreach (UnityAction handler in new UnityAction[] { style.BtnPrevSprites, style.BtnNextSprites, style.BtnPrevTiles, style.BtnNextTiles, style.BtnReturn })
+        {
+            Press(style.transform, handler);
+        }
 
         StateGameplay stateGameplay = states.AddComponent<StateGameplay>();
         Transform gameplay = Ui("Gameplay", canvas).transform;
         stateGameplay.Gameplay = gameplay.gameObject;
         stateGameplay.LoadError = Ui("LoadError", gameplay);
         stateGameplay.LoadErrorText = Label(stateGameplay.LoadError.transform, "LoadErrorText");
+        Press(stateGameplay.LoadError.transform, gm.BtnExitGame);
         Ui("MaterialCounter", gameplay, typeof(Text)).AddComponent<MaterialCounter>();
-        gm.AdvanceButtonText = Label(gameplay, "AdvanceButtonText");
+        gm.AdvanceButtonText = Label(Press(gameplay, gm.BtnAdvance).transform, "AdvanceButtonText");
+        Press(gameplay, () => gm.BtnShowPauseMenu(true), "BtnShowPauseMenu true");
         gm.PauseMenuUI = Ui("PauseMenu", gameplay);
-        gm.EndButton = Ui("EndButton", gm.PauseMenuUI.transform);
-        gm.EndButtonConfirm = Ui("EndButtonConfirm", gm.PauseMenuUI.transform);
-        gm.AutoAdvanceBtnText = Label(gm.PauseMenuUI.transform, "AutoAdvanceBtnText");
-        gm.GameSpeedText = Label(gm.PauseMenuUI.transform, "GameSpeedText");
-        gm.AnimBackgroundText = Label(gm.PauseMenuUI.transform, "AnimBackgroundText");
+        Transform pause = gm.PauseMenuUI.transform;
+        Press(pause, () => gm.BtnShowPauseMenu(false), "BtnShowPauseMenu false");
+        gm.EndButton = Press(pause, gm.BtnConfirmEndGame).gameObject;
+        gm.EndButtonConfirm = Press(pause, gm.BtnExitGame).gameObject;
+        gm.AutoAdvanceBtnText = Label(Press(pause, gm.BtnToggleAutoEnd).transform, "AutoAdvanceBtnText");
+        gm.GameSpeedText = Label(Press(pause, gm.ButtonGameSpeed).transform, "GameSpeedText");
+        gm.AnimBackgroundText = Label(Press(pause, gm.BtnToggleAnimatedBackground).transform, "AnimBackgroundText");
         gm.GameOverUI = Ui("GameOver", gameplay);
+        Press(gm.GameOverUI.transform, gm.BtnExitGame);
         gm.GameOverHero = Label(gm.GameOverUI.transform, "GameOverHero");
         gm.GameOverStats = Label(gm.GameOverUI.transform, "GameOverStats");
         states.AddComponent<StateGameOver>().GameOver = gm.GameOverUI;
@@ -210,24 +233,26 @@ public static class Scene
         ActivateAbility ability = Ui("ActivateAbility", gameplay).AddComponent<ActivateAbility>();
         ability.MainCam = cam;
         ability.ButtonCenter = Ui("ButtonCenter", ability.transform);
-        ability.ActivateButton = Ui("ActivateButton", ability.ButtonCenter.transform, typeof(Button));
-        ability.CancelButton = Ui("CancelButton", ability.ButtonCenter.transform, typeof(Button));
+        ability.ActivateButton = Press(ability.ButtonCenter.transform, ability.AbilityApprove).gameObject;
+        ability.CancelButton = Press(ability.ButtonCenter.transform, ability.AbilityCancel).gameObject;
         ManualMovePiece manualMove = Ui("ManualMovePiece", gameplay).AddComponent<ManualMovePiece>();
         manualMove.MainCam = cam;
-        manualMove.CancelBtn = Ui("CancelBtn", manualMove.transform).AddComponent<Button>();
+        manualMove.CancelBtn = Press(manualMove.transform, manualMove.BtnCancel);
 
         RadialMenu radial = Ui("RadialMenu", gameplay).AddComponent<RadialMenu>();
         radial.MainCam = cam;
         radial.ButtonCenter = Ui("ButtonCenter", radial.transform);
-        radial.MoveButton = Choice(radial.ButtonCenter.transform, "MoveButton", "Move");
-        radial.AbilityButton = Choice(radial.ButtonCenter.transform, "AbilityButton", "Ability");
-        radial.UnlockButton = Choice(radial.ButtonCenter.transform, "UnlockButton", "Unlock (3)");
+        radial.MoveButton = Choice(radial.ButtonCenter.transform, radial.BtnMove, "Move");
+        radial.AbilityButton = Choice(radial.ButtonCenter.transform, radial.BtnAbility, "Ability");
+        radial.UnlockButton = Choice(radial.ButtonCenter.transform, radial.BtnUnlock, "Unlock (3)");
         radial.PromoteButtons = Ui("PromoteButtons", radial.ButtonCenter.transform);
-        foreach (string promote in new[] { "Knight (3)", "Bishop (3)", "Rook (5)", "Queen (9)", "King (12)" })
+        string[] promotions = { "Knight (3)", "Bishop (3)", "Rook (5)", "Queen (9)", "King (12)" };
+        for (int i = 0; i < promotions.Length; i++)
         {
-            Choice(radial.PromoteButtons.transform, "Promote" + promote.Split(' ')[0], "Promote: " + promote);
+            int type = i + 1;
+            Choice(radial.PromoteButtons.transform, () => radial.BtnPromote(type), "Promote: " + promotions[i], "BtnPromote " + type);
         }
-        Choice(radial.ButtonCenter.transform, "CloseButton", "Close");
+        Choice(radial.ButtonCenter.transform, radial.BtnClose, "Close");
 
         BuildEditor(states.AddComponent<StateLevelCreator>(), canvas, cam);
         states.GetComponent<StateLevelCreator>().LevelEditorGrid = editorGrid.gameObject;
@@ -281,33 +306,35 @@ public static class Scene
         {
             slider.onValueChanged.AddListener(_ => ui.SliderGridX());
         }
-        ui.NewGridButton = Ui("NewGridButton", ui.transform).AddComponent<Button>();
-        ui.LoadButton = Ui("LoadButton", ui.transform).AddComponent<Button>();
-        ui.CopyButton = Ui("CopyButton", ui.transform).AddComponent<Button>();
-        ui.ExitButton = Ui("ExitButton", ui.transform).AddComponent<Button>();
-        ui.CancelButton = Ui("CancelButton", ui.transform).AddComponent<Button>();
+        ui.NewGridButton = Press(ui.transform, ui.BtnGenerateGrid);
+        ui.LoadButton = Press(ui.transform, ui.BtnLoadFromClipboard);
+        ui.CopyButton = Press(ui.transform, ui.BtnCopyToClipboard);
+        ui.ExitButton = Press(ui.transform, ui.BtnExitEditor);
+        ui.CancelButton = Press(ui.transform, ui.CancelPortalInterface);
         ui.CancelButtonRect = (RectTransform)ui.CancelButton.transform;
         ui.LoadMapErrorPrompt = Ui("LoadMapErrorPrompt", ui.transform);
         ui.LoadMapErrorText = Label(ui.LoadMapErrorPrompt.transform, "LoadMapErrorText");
+        Press(ui.LoadMapErrorPrompt.transform, ui.BtnCloseMapError);
         ui.LongerThanTweet = Label(ui.transform, "LongerThanTweet");
         ui.LongerThanTweet.text = "Level code is over 275 characters";
         ui.LevelCode = Label(ui.transform, "LevelCode");
 
         TileEditorMenu menu = Ui("TileEditorMenu", ui.transform).AddComponent<TileEditorMenu>();
         menu.HeaderText = Label(menu.transform, "HeaderText");
-        menu.EmptyBtn = Ui("EmptyBtn", menu.transform).AddComponent<Image>();
-        menu.BlockedBtn = Ui("BlockedBtn", menu.transform).AddComponent<Image>();
-        menu.SpikesBtn = Ui("SpikesBtn", menu.transform).AddComponent<Image>();
-        menu.ConveyerBtn = Ui("ConveyerBtn", menu.transform).AddComponent<Image>();
-        menu.PortalBtn = Ui("PortalBtn", menu.transform).AddComponent<Image>();
-        menu.LaserBtn = Ui("LaserBtn", menu.transform).AddComponent<Image>();
+        menu.EmptyBtn = Press(menu.transform, menu.BtnSetEmpty).gameObject.AddComponent<Image>();
+        menu.BlockedBtn = Press(menu.transform, menu.BtnSetBlocked).gameObject.AddComponent<Image>();
+        menu.SpikesBtn = Press(menu.transform, menu.BtnSetSpikes).gameObject.AddComponent<Image>();
+        menu.ConveyerBtn = Press(menu.transform, menu.BtnSetConveyer).gameObject.AddComponent<Image>();
+        menu.PortalBtn = Press(menu.transform, menu.BtnSetPortal).gameObject.AddComponent<Image>();
+        menu.LaserBtn = Press(menu.transform, menu.BtnSetLaser).gameObject.AddComponent<Image>();
         menu.SpikesToggle = Ui("SpikesToggle", menu.transform).AddComponent<Toggle>();
         menu.SpikesToggle.onValueChanged.AddListener(menu.BtnSetTileSpikes);
         menu.ConveyerDropdown = Ui("ConveyerDropdown", menu.transform).AddComponent<Dropdown>();
         menu.ConveyerDropdown.onValueChanged.AddListener(menu.BtnSetConveyerDirection);
-        menu.PortalButton = Ui("PortalButton", menu.transform).AddComponent<Button>();
+        menu.PortalButton = Press(menu.transform, menu.BtnSetPortalExit);
         menu.PortalOutPosition = Label(menu.transform, "PortalOutPosition");
-        menu.ConfirmButton = Ui("ConfirmButton", menu.transform).AddComponent<Button>();
+        menu.ConfirmButton = Press(menu.transform, menu.BtnConfirm);
+        Press(menu.transform, menu.BtnCancel);
         menu.BeamSelect = Ui("BeamSelect", menu.transform);
         menu.LaserDropdown = Ui("LaserDropdown", menu.BeamSelect.transform).AddComponent<Dropdown>();
         menu.LaserDropdown.onValueChanged.AddListener(menu.BtnSetLaserMovement);
@@ -330,10 +357,21 @@ public static class Scene
 
     static Text Label(Transform _parent, string _name) => Ui(_name, _parent).AddComponent<Text>();
 
-    // A button with its caption.
-    static GameObject Choice(Transform _parent, string _name, string _caption)
+    /// <summary>
+    /// A button whose click calls the handler, as the scene file joins them; it is named after the
+    /// handler, or after the handler and its argument where it takes one.
+    /// </summary>
+    static Button Press(Transform _parent, UnityAction _handler, string _name = null)
     {
-        GameObject button = Ui(_name, _parent, typeof(Button));
+        Button button = Ui(_name ?? _handler.Method.Name, _parent).AddComponent<Button>();
+        button.onClick.AddListener(_handler);
+        return button;
+    }
+
+    // A button with its caption.
+    static GameObject Choice(Transform _parent, UnityAction _handler, string _caption, string _name = null)
+    {
+        GameObject button = Press(_parent, _handler, _name).gameObject;
         button.AddComponent<Text>().text = _caption;
         return button;
     }

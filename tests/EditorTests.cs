@@ -8,8 +8,8 @@ public class EditorTests
     {
         Host host = Play.Fresh();
         host.Run("key");
-        host.Run("button BtnLevelSelect");
-        host.Run("button BtnCreateLevel");
+        Play.Press(host, "BtnLevelSelect");
+        Play.Press(host, "BtnCreateLevel");
         return host;
     }
 
@@ -28,7 +28,7 @@ public class EditorTests
         host.Run("set GridYSlider 9");
         Assert.Equal(("5", "9", "5"), (Play.Text(host, "GridXText"), Play.Text(host, "GridYText"), Play.Text(host, "GridWinText")));
         host.Run("set GridLoseSlider 2");
-        host.Run("button BtnGenerateGrid");
+        Play.Press(host, "BtnGenerateGrid");
         Assert.Equal("5,9|5,2|^", Play.Text(host, "LevelCode"));
 
         host.Run("hover 2 0");
@@ -38,8 +38,8 @@ public class EditorTests
         host.Run("click 2 3");
         Assert.Equal("Editing tile 2, 3", Play.Text(host, "HeaderText"));
         Assert.False(Shown(host, "BeamSelect"));
-        host.Run("button BtnSetBlocked");
-        host.Run("button BtnConfirm");
+        Play.Press(host, "BtnSetBlocked");
+        Play.Press(host, "BtnConfirm");
         Assert.Equal("5,9|5,2|^B,2,3", Play.Text(host, "LevelCode"));
 
         foreach (string[] edit in new[]
@@ -50,41 +50,42 @@ public class EditorTests
             new[] { "click 2 3", "button BtnSetEmpty" },
         })
         {
-            foreach (string command in edit) host.Run(command);
-            host.Run("button BtnConfirm");
+            foreach (string command in edit) Assert.Equal("", host.Run(command));
+            Play.Press(host, "BtnConfirm");
         }
         Assert.Equal("5,9|5,2|^L,3,E,N,S|S,1,2,T|C,3,4,S", Play.Text(host, "LevelCode"));
 
         host.Run("click 1 5");
-        host.Run("button BtnSetPortal");
-        host.Run("button BtnSetPortalExit");
+        Play.Press(host, "BtnSetPortal");
+        Assert.Equal("BtnConfirm isn't enabled\n", host.Run("button BtnConfirm"));
+        Play.Press(host, "BtnSetPortalExit");
         Assert.False(Shown(host, "TileEditorMenu"));
         Assert.False(((LevelEditorUI)host.Active<LevelEditorUI>().Single()).NewGridButton.interactable);
-        host.Run("button CancelPortalInterface");
+        Play.Press(host, "CancelPortalInterface");
         Assert.True(Shown(host, "TileEditorMenu"));
         Assert.Equal("exit: (n/a)", Play.Text(host, "PortalOutPosition"));
-        host.Run("button BtnSetPortalExit");
+        Play.Press(host, "BtnSetPortalExit");
         host.Run("click 3 6");
         Assert.Equal("5,9|5,2|^L,3,E,N,S|S,1,2,T|P,1,5,3,6|C,3,4,S", Play.Text(host, "LevelCode"));
         Assert.True(((LevelEditorUI)host.Active<LevelEditorUI>().Single()).NewGridButton.interactable);
 
-        host.Run("button BtnCopyToClipboard");
+        Play.Press(host, "BtnCopyToClipboard");
         Assert.Equal(Play.Text(host, "LevelCode"), GUIUtility.systemCopyBuffer);
         Assert.Null(Play.Text(host, "LongerThanTweet"));
         host.Run("clipboard 14,10|3,3|^" + string.Join("|", Enumerable.Range(1, 12).SelectMany(x => Enumerable.Range(1, 8).Select(y => "B," + x + "," + y))));
-        host.Run("button BtnLoadFromClipboard");
+        Play.Press(host, "BtnLoadFromClipboard");
         Assert.Equal("14", Play.Text(host, "GridXText"));
         Assert.True(Play.Text(host, "LevelCode").Length > 275);
         Assert.NotNull(Play.Text(host, "LongerThanTweet"));
 
         host.Run("clipboard 8,8|3,3|^B,99,1");
-        host.Run("button BtnLoadFromClipboard");
+        Play.Press(host, "BtnLoadFromClipboard");
         Assert.Equal("8,8|3,3|^B,99,1", Play.Text(host, "LoadMapErrorText"));
-        host.Run("button BtnCloseMapError");
+        Play.Press(host, "BtnCloseMapError");
         Assert.False(GridManagerLevelEditor.GridLoaded);
         Assert.Null(Play.Text(host, "LoadMapErrorText"));
 
-        host.Run("button BtnExitEditor");
+        Play.Press(host, "BtnExitEditor");
         Assert.Equal("LevelSelect", Play.State());
     }
 
@@ -94,7 +95,7 @@ public class EditorTests
         Host host = Editor();
         string code = "8,8|3,2|^L,4,E,N,S|P,1,2,6,5|B,2,3|S,3,3,F|C,6,3,W";
         host.Run("clipboard " + code);
-        host.Run("button BtnLoadFromClipboard");
+        Play.Press(host, "BtnLoadFromClipboard");
         Assert.Equal(code, Play.Text(host, "LevelCode"));
         Assert.Equal(GridTileLevelEditor.GridTileEditorEffect.PortalOut, GridManagerLevelEditor.Ini.GridTiles[6, 5].Effect);
     }

@@ -20,16 +20,18 @@ public class GameplayTests
         Assert.True(Play.Tile(2, 2).Blocked);
         Assert.Null(Play.Text(host, "LoadErrorText"));
 
-        host.Run("button BtnExitGame");
+        Play.Press(host, "BtnShowPauseMenu true");
+        Play.Press(host, "BtnConfirmEndGame");
+        Play.Press(host, "BtnExitGame");
         host.Run("clipboard 9,oops|^");
-        host.Run("button BtnCustomLevel");
+        Play.Press(host, "BtnCustomLevel");
         Assert.Equal("Gameplay", Play.State());
         Assert.Equal("9,oops|^", Play.Text(host, "LoadErrorText"));
 
         // A good header with an effect off the board.
-        host.Run("button BtnExitGame");
+        Play.Press(host, "BtnExitGame");
         host.Run("clipboard 8,8|3,3|^B,1,1|B,99,1");
-        host.Run("button BtnCustomLevel");
+        Play.Press(host, "BtnCustomLevel");
         Assert.Equal("8,8|3,3|^B,1,1|B,99,1", Play.Text(host, "LoadErrorText"));
         Assert.True(Play.Tile(1, 1).Blocked);
     }
@@ -143,7 +145,9 @@ public class GameplayTests
         Assert.Equal(1, GameManager.Stats.Turns);
 
         host = Play.Level("8,8|3,3|^");
-        host.Run("button BtnToggleAutoEnd");
+        Play.Press(host, "BtnShowPauseMenu true");
+        Play.Press(host, "BtnToggleAutoEnd");
+        Play.Press(host, "BtnShowPauseMenu false");
         host.Run("click 3 0");
         Assert.Empty(GridManager.BlackPieces);
         host.Run("drag 3 0 3 1");
@@ -156,11 +160,11 @@ public class GameplayTests
     {
         Host host = Play.Level("8,4|3,1|^");
         Play.Spawn(2, 1, true, Pawn).SetHasMoved(true);
-        host.Run("button BtnAdvance");
+        Play.Press(host, "BtnAdvance");
         Assert.True(Play.Tile(2, 0).Locked);
         Assert.Equal("You lose :c", Play.Text(host, "GameOverHero"));
         Assert.StartsWith("Turns: 1\nActions: 1\nPawns made: 0", Play.Text(host, "GameOverStats"));
-        host.Run("button BtnExitGame");
+        Play.Press(host, "BtnExitGame");
         Assert.Equal("LevelSelect", Play.State());
 
         string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
@@ -174,7 +178,7 @@ public class GameplayTests
         host = Play.Level("8,4|1,8|^", 2, folder, 0);
         Play.Win(host);
         Assert.Equal(2, Play.Save(folder).GetLevelProgress(0));
-        host.Run("button BtnExitGame");
+        Play.Press(host, "BtnExitGame");
         Assert.Equal("LevelSelect", Play.State());
     }
 
@@ -182,25 +186,25 @@ public class GameplayTests
     public void PauseMenuSetsSpeedAutoEndAndBackgroundAndEndsTheGame()
     {
         Host host = Play.Level("8,8|3,3|^");
-        host.Run("button BtnShowPauseMenu true");
+        Play.Press(host, "BtnShowPauseMenu true");
         Assert.True(GameManager.LockInteraction);
         foreach (string speed in new[] { "MEDIUM", "SLOW", "INSTANT", "FAST" })
         {
-            host.Run("button ButtonGameSpeed");
+            Play.Press(host, "ButtonGameSpeed");
             Assert.Equal("SPEED: " + speed, Play.Text(host, "GameSpeedText"));
         }
-        host.Run("button BtnToggleAutoEnd");
+        Play.Press(host, "BtnToggleAutoEnd");
         Assert.Equal("AUTO-END TURN: ON", Play.Text(host, "AutoAdvanceBtnText"));
-        host.Run("button BtnToggleAnimatedBackground");
+        Play.Press(host, "BtnToggleAnimatedBackground");
         Assert.Equal("Animated Background: Off", Play.Text(host, "AnimBackgroundText"));
         Assert.False(GridManager.Ini.AbstractBackground.activeSelf);
         host.Run("click 3 0");
         Assert.Null(Play.Tile(3, 0).ChildObj);
 
-        host.Run("button BtnConfirmEndGame");
+        Play.Press(host, "BtnConfirmEndGame");
         Assert.True(GameManager.Ini.EndButtonConfirm.activeInHierarchy);
         Assert.False(GameManager.Ini.EndButton.activeSelf);
-        host.Run("button BtnExitGame");
+        Play.Press(host, "BtnExitGame");
         Assert.Equal("LevelSelect", Play.State());
         Assert.False(GameManager.LockInteraction);
     }
@@ -213,7 +217,7 @@ public class GameplayTests
         EventManager.OnGameOver += _ => atGameOver ??= GridManager.BlackPieces.Where(p => p.ParentTile.GridPos.y > 0).ToDictionary(p => p, p => p.ParentTile.GridPos);
         for (int turn = 0; turn < 20 && atGameOver == null; turn++)
         {
-            host.Run("button BtnAdvance");
+            Play.Press(host, "BtnAdvance");
             host.Frames(300);
         }
         host.Frames(300);

@@ -34,23 +34,23 @@ public class MenuTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         Host host = Play.Level("8,4|1,8|^", 2, folder);
         Assert.Contains("Save data empty, starting new file.", Play.Text(host, "LoadingLog") ?? GameManager.Ini.LoadingLog.text);
-        host.Run("button BtnShowPauseMenu true");
-        host.Run("button ButtonGameSpeed");
-        host.Run("button BtnShowPauseMenu false");
+        Play.Press(host, "BtnShowPauseMenu true");
+        Play.Press(host, "ButtonGameSpeed");
+        Play.Press(host, "BtnShowPauseMenu false");
         Play.Win(host);
 
         host = Play.Fresh(folder);
         Assert.DoesNotContain("Save data empty", Play.Text(host, "LoadingLog"));
         Assert.Equal(2, GameManager.GameSpeed);
         host.Run("key");
-        host.Run("button BtnMusic");
-        host.Run("button BtnQuit");
+        Play.Press(host, "BtnMusic");
+        Play.Press(host, "BtnQuit");
         Assert.True(Engine.QuitRequested);
 
         host = Play.Fresh(folder);
         host.Run("key");
         Assert.Equal("MUSIC: 3", Play.Text(host, "MusicButton"));
-        host.Run("button BtnLevelSelect");
+        Play.Press(host, "BtnLevelSelect");
         Assert.Equal("Stars2", host.Active<LevelSelectObject>().Cast<LevelSelectObject>().First().StarDisplay.sprite.name);
 
         File.WriteAllText(Directory.GetFiles(folder, "*.dat")[0], "{\"MusicVol\":");
@@ -70,31 +70,31 @@ public class MenuTests
 
         foreach (int volume in new[] { 3, 4, 5, 0 })
         {
-            host.Run("button BtnMusic");
+            Play.Press(host, "BtnMusic");
             Assert.Equal("MUSIC: " + volume, Play.Text(host, "MusicButton"));
             Assert.Equal(volume / 5f * (volume / 5f), music.Max(a => a.volume), 3);
         }
-        host.Run("button BtnSFX");
+        Play.Press(host, "BtnSFX");
         Assert.Equal("SFX: 4", Play.Text(host, "SFXButton"));
         Assert.Equal(0.64f, audio.SFXVolume, 3);
 
         Assert.Equal((1536, 864, false), (Screen.width, Screen.height, Screen.fullScreen));
-        host.Run("button BtnWindowed");
+        Play.Press(host, "BtnWindowed");
         Assert.Equal(("Full Screen", 1920, 1080, true), (Play.Text(host, "WindowedButton"), Screen.width, Screen.height, Screen.fullScreen));
-        host.Run("button BtnWindowed");
+        Play.Press(host, "BtnWindowed");
         Assert.Equal(("Windowed: Small", 1152, 648, false), (Play.Text(host, "WindowedButton"), Screen.width, Screen.height, Screen.fullScreen));
 
-        host.Run("button BtnShowCredits");
+        Play.Press(host, "BtnShowCredits");
         host.Frames(100);
         Assert.Equal(new[] { "Ada", "Grace" }, host.Active<Text>().Where(t => t.name == "PatreonName(Clone)").Select(t => ((Text)t).text));
-        host.Run("button BtnHideCredits");
+        Play.Press(host, "BtnHideCredits");
         Assert.Null(Play.Text(host, "PatreonName(Clone)"));
-        host.Run("button BtnShowCredits");
+        Play.Press(host, "BtnShowCredits");
         host.Frames(300);
         Assert.Equal(new[] { "Alan", "Edsger", "Ada" }, host.Active<Text>().Where(t => t.name == "PatreonName(Clone)").Select(t => ((Text)t).text));
-        host.Run("button BtnHideCredits");
+        Play.Press(host, "BtnHideCredits");
 
-        host.Run("button BtnQuit");
+        Play.Press(host, "BtnQuit");
         Assert.True(Engine.QuitRequested);
         Assert.Equal((0, 4, 1), (Play.Save(folder).MusicVol, Play.Save(folder).SFXVol, Play.Save(folder).FullScreenSelection));
     }
@@ -105,46 +105,46 @@ public class MenuTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         Host host = Play.Fresh(folder);
         host.Run("key");
-        host.Run("button BtnLevelSelect");
+        Play.Press(host, "BtnLevelSelect");
         LevelSelectObject[] cards = host.Active<LevelSelectObject>().Cast<LevelSelectObject>().ToArray();
         Assert.Equal(5, cards.Length);
         Assert.All(cards, c => Assert.NotNull(c.PreviewImage.sprite));
         Assert.All(cards, c => Assert.Equal("Stars0", c.StarDisplay.sprite.name));
         RectTransform strip = (RectTransform)cards[0].transform.parent;
 
-        for (int i = 0; i < 6; i++) host.Run("button BtnNext");
+        for (int i = 0; i < 6; i++) Play.Press(host, "BtnNext");
         Assert.Equal(-1600, strip.anchoredPosition.x);
         host.Run("scroll -1");
         Assert.Equal(-1600, strip.anchoredPosition.x);
         host.Run("scroll 1");
         Assert.Equal(-1200, strip.anchoredPosition.x);
-        for (int i = 0; i < 6; i++) host.Run("button BtnPrev");
+        for (int i = 0; i < 6; i++) Play.Press(host, "BtnPrev");
         Assert.Equal(400, strip.anchoredPosition.x);
-        Assert.NotNull(Play.Text(host, "OtherDifficultyButton"));
+        Assert.Equal((null, "★★☆☆"), (Play.Text(host, "DifficultyButton"), Play.Text(host, "OtherDifficultyButton")));
 
-        host.Run("button BtnDifficulty");
+        Play.Press(host, "BtnDifficulty");
         Assert.Equal("★★★☆", Play.Text(host, "OtherDifficultyButton"));
-        host.Run("button BtnDifficulty");
-        host.Run("button BtnDifficulty");
-        Assert.Equal("★☆☆☆", Play.Text(host, "DifficultyButton"));
+        Play.Press(host, "BtnNext");
+        Play.Press(host, "BtnDifficulty");
+        Play.Press(host, "BtnDifficulty");
+        Assert.Equal(("★☆☆☆", null), (Play.Text(host, "DifficultyButton"), Play.Text(host, "OtherDifficultyButton")));
 
-        host.Run("button BtnShowTutorial");
+        Play.Press(host, "BtnShowTutorial");
         TutorialManager tutorial = (TutorialManager)host.Active<TutorialManager>().Single();
         Assert.Equal(("TutorialPage1", false, true), (tutorial.TutorialPage.sprite.name, tutorial.PrevButton.interactable, tutorial.NextButton.interactable));
-        for (int i = 0; i < 3; i++) host.Run("button BtnNextPage");
+        for (int i = 0; i < 2; i++) Play.Press(host, "BtnNextPage");
         Assert.Equal(("TutorialPage3", true, false), (tutorial.TutorialPage.sprite.name, tutorial.PrevButton.interactable, tutorial.NextButton.interactable));
-        host.Run("button BtnPrevPage");
+        Play.Press(host, "BtnPrevPage");
         Assert.Equal("TutorialPage2", tutorial.TutorialPage.sprite.name);
-        host.Run("button BtnHideTutorial");
+        Play.Press(host, "BtnHideTutorial");
         Assert.Empty(host.Active<TutorialManager>());
 
-        host.Run("button BtnReturnToMenu");
+        Play.Press(host, "BtnReturnToMenu");
         Assert.Equal("Menu", Play.State());
-        host.Run("button BtnLevelSelect");
-        host.Run("button BtnNext");
-        host.Run("button BtnNext");
-        host.Run("button BtnNext");
-        host.Run("button BtnStartGame");
+        Play.Press(host, "BtnLevelSelect");
+        Play.Press(host, "BtnNext");
+        Play.Press(host, "BtnNext");
+        Play.Press(host, "BtnStartGame");
         Assert.Equal("Gameplay", Play.State());
         Assert.Equal((2, 0), (Play.Save(folder).CurrentLevel, Play.Save(folder).DifficultySelection));
         Assert.StartsWith("EffectSpikes", Play.Tile(3, 3).OverlaySprite.sprite.name);
@@ -161,21 +161,21 @@ public class MenuTests
 
         Host host = Play.Fresh(folder);
         host.Run("key");
-        host.Run("button BtnLevelSelect");
-        host.Run("button BtnSwapSprites");
+        Play.Press(host, "BtnLevelSelect");
+        Play.Press(host, "BtnSwapSprites");
         Assert.Equal("StyleSelect", Play.State());
         Assert.Equal(("Pieces: Classic", "Tiles: Green", "Stars: 3"), (Play.Text(host, "SpriteSetText"), Play.Text(host, "TileSetText"), Play.Text(host, "StarsText")));
 
-        host.Run("button BtnNextSprites");
-        host.Run("button BtnPrevSprites");
+        Play.Press(host, "BtnNextSprites");
+        Play.Press(host, "BtnPrevSprites");
         Assert.Equal("Pieces: Classic", Play.Text(host, "SpriteSetText"));
-        host.Run("button BtnPrevTiles");
+        Play.Press(host, "BtnPrevTiles");
         Assert.Equal("Tiles: Blue", Play.Text(host, "TileSetText"));
 
-        host.Run("button BtnReturn");
+        Play.Press(host, "BtnReturn");
         Assert.Equal("LevelSelect", Play.State());
         Assert.Equal((0, 1), (Play.Save(folder).SelectedSpriteList, Play.Save(folder).SelectedColorTiles));
-        host.Run("button BtnStartGame");
+        Play.Press(host, "BtnStartGame");
         host.Run("click 2 0");
         Assert.Equal("Blue DarkTile", Play.Tile(0, 0).TileSprite.sprite.name);
         Assert.Equal("Classic WhitePawn", Play.Tile(2, 0).ChildObj.GetComponent<SpriteRenderer>().sprite.name);

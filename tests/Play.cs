@@ -31,12 +31,16 @@ public static class Play
         Host host = Fresh(_saveFolder);
         UnityEngine.Random.InitState(_seed);
         host.Run("key");
-        host.Run("button BtnLevelSelect");
-        while (GameManager.PlayerData.Data.DifficultySelection != _difficulty) host.Run("button BtnDifficulty");
+        Press(host, "BtnLevelSelect");
+        Press(host, "BtnPrev");
+        while (GameManager.PlayerData.Data.DifficultySelection != _difficulty) Press(host, "BtnDifficulty");
         GUIUtility.systemCopyBuffer = _code;
-        host.Run("button BtnCustomLevel");
+        Press(host, "BtnCustomLevel");
         return host;
     }
+
+    // Clicks a button as a player would: one that isn't on screen or isn't enabled fails the test.
+    public static void Press(Host _host, string _button) => Assert.Equal("", _host.Run("button " + _button));
 
     public static GridTile Tile(int _x, int _y) => GridManager.Ini.GridTiles[_x, _y];
 
@@ -74,7 +78,7 @@ public static class Play
 
     public static void EndTurn(Host _host)
     {
-        _host.Run("button BtnAdvance");
+        Press(_host, "BtnAdvance");
         Until(_host, () => !GameManager.LockInteraction && CommandManager.CommandQueue.Count == 0);
     }
 

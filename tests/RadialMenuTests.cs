@@ -13,8 +13,8 @@ public class RadialMenuTests
         Host host = Play.Level("8,8|3,3|^");
         host.Run("click 3 0");
         host.Run("click 3 0");
-        Assert.Equal(new[] { "MoveButton", "PromoteKnight", "PromoteBishop", "PromoteRook", "PromoteQueen", "PromoteKing", "CloseButton" }, Choices(host));
-        host.Run("button BtnMove");
+        Assert.Equal(new[] { "BtnMove", "BtnPromote 1", "BtnPromote 2", "BtnPromote 3", "BtnPromote 4", "BtnPromote 5", "BtnClose" }, Choices(host));
+        Play.Press(host, "BtnMove");
         Assert.Empty(Choices(host));
         host.Run("click 3 2");
         Assert.Equal(Pawn, Play.Tile(3, 2).ChildObj.Piece);
@@ -22,10 +22,10 @@ public class RadialMenuTests
 
         GameManager.SetMaterial(4);
         host.Run("click 3 2");
-        host.Run("button BtnPromote 3");
+        Play.Press(host, "BtnPromote 3");
         Assert.Equal((Pawn, 4), (Play.Tile(3, 2).ChildObj.Piece, GameManager.Material));
         host.Run("click 3 2");
-        host.Run("button BtnPromote 2");
+        Play.Press(host, "BtnPromote 2");
         Assert.Equal((Bishop, false, 1), (Play.Tile(3, 2).ChildObj.Piece, Play.Tile(3, 2).ChildObj.IsBlack, GameManager.Material));
         Assert.Equal((1, 3), (GameManager.Stats.PawnsUpgraded, GameManager.Stats.Actions));
         Assert.Contains(" 2 | .       .       .       wB2", host.Show());
@@ -38,8 +38,8 @@ public class RadialMenuTests
         Play.Tile(2, 0).LockTile(true);
         GameManager.SetMaterial(3);
         host.Run("click 2 0");
-        Assert.Equal(new[] { "UnlockButton", "CloseButton" }, Choices(host));
-        host.Run("button BtnUnlock");
+        Assert.Equal(new[] { "BtnUnlock", "BtnClose" }, Choices(host));
+        Play.Press(host, "BtnUnlock");
         Assert.False(Play.Tile(2, 0).Locked);
         Assert.Equal(0, GameManager.Material);
         Assert.Empty(Play.Tile(2, 0).transform.Cast<Transform>().Where(t => t.GetComponent<LockedTileSprite>()));
@@ -54,8 +54,8 @@ public class RadialMenuTests
         Play.Spawn(6, 6, true, Pawn);
         GameManager.SetMaterial(0);
         host.Run("click 3 3");
-        Assert.Equal(new[] { "MoveButton", "AbilityButton", "CloseButton" }, Choices(host));
-        host.Run("button BtnAbility");
+        Assert.Equal(new[] { "BtnMove", "BtnAbility", "BtnClose" }, Choices(host));
+        Play.Press(host, "BtnAbility");
         host.Run("click 4 5");
         host.Run("click 6 6");
         Assert.Same(knight, Play.Tile(6, 6).ChildObj);
@@ -73,12 +73,12 @@ public class RadialMenuTests
         rook.TakeDamage(3);
         GameManager.SetMaterial(2);
         host.Run("click 3 3");
-        Assert.DoesNotContain("AbilityButton", Choices(host));
-        host.Run("button BtnClose");
+        Assert.DoesNotContain("BtnAbility", Choices(host));
+        Play.Press(host, "BtnClose");
         GameManager.SetMaterial(3);
         host.Run("click 3 3");
-        host.Run("button BtnAbility");
-        host.Run("button AbilityApprove");
+        Play.Press(host, "BtnAbility");
+        Play.Press(host, "AbilityApprove");
         Assert.Equal((2, 4, 0), (bishop.Health, rook.Health, GameManager.Material));
     }
 
@@ -89,7 +89,7 @@ public class RadialMenuTests
         GridObject rook = Play.Spawn(3, 3, false, Rook);
         GameManager.SetMaterial(3);
         host.Run("click 3 3");
-        host.Run("button BtnAbility");
+        Play.Press(host, "BtnAbility");
         host.Run("click 3 5");
         host.Frames(60);
         Assert.Same(rook, Play.Tile(3, 6).ChildObj);
@@ -106,8 +106,8 @@ public class RadialMenuTests
         Play.Spawn(6, 6, true, Pawn);
         GameManager.SetMaterial(5);
         host.Run("click 3 3");
-        host.Run("button BtnAbility");
-        host.Run("button AbilityApprove");
+        Play.Press(host, "BtnAbility");
+        Play.Press(host, "AbilityApprove");
         host.Frames(60);
         Assert.Equal(1, rook.Health);
         Assert.Null(Play.Tile(6, 6).ChildObj);
@@ -122,7 +122,7 @@ public class RadialMenuTests
         GridObject pawn = Play.Spawn(5, 1, false, Pawn);
         GameManager.SetMaterial(3);
         host.Run("click 3 3");
-        host.Run("button BtnAbility");
+        Play.Press(host, "BtnAbility");
         host.Run("click 5 1");
         Assert.Equal((king, pawn), (Play.Tile(5, 1).ChildObj, Play.Tile(3, 3).ChildObj));
         Assert.Equal(0, GameManager.Material);

@@ -1,10 +1,23 @@
 // Stand-in for the Unity engine (see README): the UI controls hold their values and call their
-// listeners when a value changes; nothing is drawn.
+// listeners when a value changes or a button is clicked; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction();
     public delegate void UnityAction<T>(T _value);
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> Listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction _call) => Listeners.Add(_call);
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in Listeners.ToArray()) call();
+        }
+    }
 
     public class UnityEvent<T>
     {
@@ -43,7 +56,10 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public UnityEvent onClick { get; } = new UnityEvent();
+    }
 
     public class Slider : Selectable
     {
