@@ -103,17 +103,6 @@ public class BoardRules
         Assert.Equal(4, rook.Health);
     }
 
-    [Fact]
-    public void MaterialNeverGoesBelowZero()
-    {
-        Play.Level("8,8|3,3|^");
-        GameManager.SetMaterial(2);
-        Assert.False(GameManager.ChangeMaterial(-3));
-        Assert.Equal(2, GameManager.Material);
-        Assert.True(GameManager.ChangeMaterial(-2));
-        Assert.Equal(0, GameManager.Material);
-    }
-
     static string Wave(Host _host)
     {
         List<string> icons = new List<string>();

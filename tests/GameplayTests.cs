@@ -48,6 +48,10 @@ public class GameplayTests
         Assert.Equal(" 2 | .       P       .       .       .       .       .       .", Row(host, 2).TrimEnd());
         Assert.Contains("WaveIcon(Clone): [Classic BlackPawn]\nWaveIcon(Clone): [Classic BlackPawn]\n", host.Show());
         Assert.Equal("Material: 1", Play.Text(host, "MaterialCounter"));
+
+        // The hardest difficulty needs one fewer locked tile to lose where more than two were asked.
+        Play.Level("8,8|3,3|^", 1, null, 3);
+        Assert.Equal((3, 2), (Pips(true), Pips(false)));
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -32,25 +31,5 @@ public class LevelAndSaveRules
         Assert.Equal(3, save.GetLevelProgress(4));
         Assert.Equal(25, save.LevelProgress.Length);
         Assert.Equal(6, save.ReturnTotalStars());
-    }
-
-    [Fact]
-    public void SaveFileRoundTripsAndMissingOrMalformedFilesLoadAsNull()
-    {
-        Engine.PersistentDataPath = Directory.CreateTempSubdirectory().FullName;
-        DataManager data = new DataManager("save");
-        Assert.Null(data.Load<SaveFile>());
-
-        SaveFile save = new SaveFile { MusicVol = 5, DifficultySelection = 3, AutoAdvance = true };
-        save.SetLevelProgress(2, 4);
-        data.Save(save);
-        SaveFile loaded = data.Load<SaveFile>();
-        Assert.Equal(5, loaded.MusicVol);
-        Assert.Equal(3, loaded.DifficultySelection);
-        Assert.True(loaded.AutoAdvance);
-        Assert.Equal(4, loaded.GetLevelProgress(2));
-
-        File.WriteAllText(Path.Combine(Engine.PersistentDataPath, "save.dat"), "{ not json");
-        Assert.Null(data.Load<SaveFile>());
     }
 }

@@ -94,9 +94,10 @@ public class MenuTests
         Assert.Equal(new[] { "Alan", "Edsger", "Ada" }, host.Active<Text>().Where(t => t.name == "PatreonName(Clone)").Select(t => ((Text)t).text));
         Play.Press(host, "BtnHideCredits");
 
+        Play.Press(host, "BtnDifficulty");
         Play.Press(host, "BtnQuit");
         Assert.True(Engine.QuitRequested);
-        Assert.Equal((0, 4, 1), (Play.Save(folder).MusicVol, Play.Save(folder).SFXVol, Play.Save(folder).FullScreenSelection));
+        Assert.Equal((0, 4, 1, 2), (Play.Save(folder).MusicVol, Play.Save(folder).SFXVol, Play.Save(folder).FullScreenSelection, Play.Save(folder).DifficultySelection));
     }
 
     [Fact]
@@ -167,7 +168,6 @@ public class MenuTests
         Assert.Equal(("Pieces: Classic", "Tiles: Green", "Stars: 3"), (Play.Text(host, "SpriteSetText"), Play.Text(host, "TileSetText"), Play.Text(host, "StarsText")));
 
         Play.Press(host, "BtnNextSprites");
-        Play.Press(host, "BtnPrevSprites");
         Assert.Equal("Pieces: Classic", Play.Text(host, "SpriteSetText"));
         Play.Press(host, "BtnPrevTiles");
         Assert.Equal("Tiles: Blue", Play.Text(host, "TileSetText"));

@@ -20,15 +20,21 @@ public class RadialMenuTests
         Assert.Equal(Pawn, Play.Tile(3, 2).ChildObj.Piece);
         Assert.Equal(2, GameManager.Stats.Actions);
 
-        GameManager.SetMaterial(4);
+        // A second move in the same turn costs 2.
+        GameManager.SetMaterial(6);
         host.Run("click 3 2");
+        Play.Press(host, "BtnMove");
+        host.Run("click 3 3");
+        Assert.Equal((Pawn, 4), (Play.Tile(3, 3).ChildObj.Piece, GameManager.Material));
+
+        host.Run("click 3 3");
         Play.Press(host, "BtnPromote 3");
-        Assert.Equal((Pawn, 4), (Play.Tile(3, 2).ChildObj.Piece, GameManager.Material));
-        host.Run("click 3 2");
+        Assert.Equal((Pawn, 4), (Play.Tile(3, 3).ChildObj.Piece, GameManager.Material));
+        host.Run("click 3 3");
         Play.Press(host, "BtnPromote 2");
-        Assert.Equal((Bishop, false, 1), (Play.Tile(3, 2).ChildObj.Piece, Play.Tile(3, 2).ChildObj.IsBlack, GameManager.Material));
-        Assert.Equal((1, 3), (GameManager.Stats.PawnsUpgraded, GameManager.Stats.Actions));
-        Assert.Contains(" 2 | .       .       .       wB2", host.Show());
+        Assert.Equal((Bishop, false, 1), (Play.Tile(3, 3).ChildObj.Piece, Play.Tile(3, 3).ChildObj.IsBlack, GameManager.Material));
+        Assert.Equal((1, 4), (GameManager.Stats.PawnsUpgraded, GameManager.Stats.Actions));
+        Assert.Contains(" 3 | .       .       .       wB2", host.Show());
     }
 
     [Fact]
