@@ -25,6 +25,12 @@ public class AbstractBackgroundController : MonoBehaviour
         Material = GetComponent<MeshRenderer>().material;
     }
 
+    private void OnDestroy()
+    {
+        // The material instance made in Awake belongs to this background alone.
+        Destroy(Material);
+    }
+
     private void Start ()
     {
         UpdateMaterial();

@@ -112,8 +112,8 @@ public class Audio : MonoBehaviour
         musicSources[activeMusicSourceIndex].clip = _clip;
         musicSources[activeMusicSourceIndex].Play();
 
-        // With a duration of 0, deltaTime / 0 is infinity, so Percent reaches 1 on the first step.
-        StartCoroutine(AnimateMusicCrossfade(0f));
+        // The crossfade takes the 2 seconds that Update leaves before a song ends.
+        StartCoroutine(AnimateMusicCrossfade(2f));
     }
     
     public AudioClip CurrentSong()

@@ -19,8 +19,7 @@ public class CmdBishopMassHeal : Command
         }
         else
         {
-            // With no piece, the command finishes at once; Execute would still dereference Piece
-            // if it were dequeued.
+            // With no piece, the command finishes at once, so the queue never runs Execute.
             Complete();
         }
     }

@@ -77,6 +77,12 @@ public class CmdKingSwap : Command
         EventManager.OnKingSwap -= Swap;
         EventManager.OnAbilityCancel -= Complete;
 
+        // Cancelled too, the targets are cleared.
+        foreach (GridTile targ in Targets)
+        {
+            targ.SetKingSwap(false);
+        }
+
         EventManager.HazardClear(HazardOverlayController.HazardPosition.top);
 
         GameManager.LockInteraction = false;

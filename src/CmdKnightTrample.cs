@@ -9,7 +9,7 @@ public class CmdKnightTrample : Command
 {
     GridObject Piece;
     bool LastMove;
-    List<GridTile> Targets;
+    List<GridTile> Targets = new List<GridTile>();
 
     public CmdKnightTrample(GridObject _obj, bool _last)
     {
@@ -74,6 +74,12 @@ public class CmdKnightTrample : Command
 
     void AbilityCancel()
     {
+        foreach (GridTile targ in Targets)
+        {
+            targ.SetKnightTrample(false);
+        }
+
+        EventManager.ClearArrows();
         GameManager.LockInteraction = false;
         Complete();
     }

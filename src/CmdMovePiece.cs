@@ -63,8 +63,8 @@ public class CmdMovePiece : Command
             return;
         }
 
-        //Actually move this piece
-        if(TargetTile.ChildObj)
+        //Actually move this piece; a piece of the same colour is bounced off, not fought
+        if(TargetTile.ChildObj && !BouncePiece)
         {
             // Static, so the fight knows which piece should take the tile if it wins.
             CmdPieceFight.Instigator = Object; //this piece initially attacked

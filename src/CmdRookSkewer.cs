@@ -186,10 +186,10 @@ public class CmdRookSkewer : Command
         else
         {
             Debug.LogWarning("Didn't have enough material to execute action for some reason...");
+            // No unlock command was queued, so the lock is released here.
+            GameManager.LockInteraction = false;
         }
 
-        // Completes even when payment fails, leaving the lock held since AbilityCancel was not
-        // used.
         Complete();
     }
 
@@ -201,8 +201,16 @@ public class CmdRookSkewer : Command
 
     public override void Complete()
     {
-        // Clears rollover highlights before unsubscribing so no line stays lit.
+        // Clears rollover highlights and the line marks before unsubscribing so no line stays lit
+        // or pickable.
         SkewerRollover(null);
+        foreach (List<GridTile> line in new List<GridTile>[] { TilesN, TilesE, TilesS, TilesW })
+        {
+            foreach (GridTile tile in line)
+            {
+                tile.SetRookSkewer(false);
+            }
+        }
 
         EventManager.HazardClear(HazardOverlayController.HazardPosition.top);
         EventManager.ClearArrows();

@@ -47,7 +47,11 @@ public class CommandManager : MonoBehaviour
                 Debug.Log("Executing " + CurrentCommand.ToString());
             }
 
-            CurrentCommand.Execute();
+            // A command already finished (made without its piece) isn't run.
+            if (!CurrentCommand.IsFinished)
+            {
+                CurrentCommand.Execute();
+            }
         }
     }
 

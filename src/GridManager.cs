@@ -275,6 +275,9 @@ public class GridManager : MonoBehaviour
         }
         Destroy(HazardTilePool.gameObject);
 
+        // remove temporary tile
+        Destroy(TempTile.gameObject);
+
         // remove lock counters
         Destroy(LockTileCounterWhite.gameObject);
         Destroy(LockTileCounterBlack.gameObject);
@@ -400,7 +403,7 @@ public class GridManager : MonoBehaviour
         {
             _piece2.MoveToTile(_tile1);
         }
-        else
+        else if (_piece1 != null && _piece2 != null)
         {
             _piece1.MoveToTile(TempTile);
             _piece2.MoveToTile(_tile1);

@@ -141,9 +141,8 @@ public class GridTile : MonoBehaviour
         }
         if (GameAssets.ActiveTileColors.ChanceRotate180)
         {
-            // Quaternion.z is a component, not an angle, so this adds 180 degrees to roughly zero
-            // rather than to the current rotation.
-            TileSprite.transform.rotation = Quaternion.Euler(0, 0, TileSprite.transform.rotation.z + 180);
+            // Turns a further 180 degrees from the current rotation.
+            TileSprite.transform.rotation = TileSprite.transform.rotation * Quaternion.Euler(0, 0, 180);
         }
     }
 

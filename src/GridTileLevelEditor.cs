@@ -151,6 +151,13 @@ public class GridTileLevelEditor : MonoBehaviour
 
     public void SetTileEffect(GridTileEditorEffect _effect)
     {
+        // A linked portal end given another effect is emptied first, which empties its partner and
+        // drops the link on both.
+        if (_effect != GridTileEditorEffect.Empty && _effect != GridTileEditorEffect.PortalIn && _effect != GridTileEditorEffect.PortalOut && Effects.PortalOther != new Vector2Int(-1, -1))
+        {
+            SetTileEffect(GridTileEditorEffect.Empty);
+        }
+
         // Conveyor and beam rotate the overlay, so rotation is reset before switching to any other
         // effect.
         if (Effect == GridTileEditorEffect.Conveyer || Effect == GridTileEditorEffect.Beam)

@@ -88,15 +88,17 @@ public class LevelEditorUI : MonoBehaviour
 
     public void BtnLoadFromClipboard()
     {
-        // Only the header before the first "^" is parsed here; the full clipboard text still goes
-        // to GenerateGrid below. A header without "|" or "," throws from the indexing, and a
-        // non-number throws from int.Parse.
+        // Only the header before the first "^" is read here, and only once it parses; the full
+        // clipboard text still goes to GenerateGrid below, which shows the error for a bad code.
         string levelData = GUIUtility.systemCopyBuffer.Split('^')[0];
 
-        GridXSlider.value = int.Parse(levelData.Split('|')[0].Split(',')[0]);
-        GridYSlider.value = int.Parse(levelData.Split('|')[0].Split(',')[1]);
-        GridWinSlider.value = int.Parse(levelData.Split('|')[1].Split(',')[0]);
-        GridLoseSlider.value = int.Parse(levelData.Split('|')[1].Split(',')[1]);
+        if (!LevelData.ParseString(GUIUtility.systemCopyBuffer).HasErrors)
+        {
+            GridXSlider.value = int.Parse(levelData.Split('|')[0].Split(',')[0]);
+            GridYSlider.value = int.Parse(levelData.Split('|')[0].Split(',')[1]);
+            GridWinSlider.value = int.Parse(levelData.Split('|')[1].Split(',')[0]);
+            GridLoseSlider.value = int.Parse(levelData.Split('|')[1].Split(',')[1]);
+        }
 
         UpdateNumbers();
         GridManagerLevelEditor.Ini.GenerateGrid(GUIUtility.systemCopyBuffer);

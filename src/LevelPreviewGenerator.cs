@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Renders one 300x300 thumbnail per level in LevelSelectList, one level per loop pass, and stores
-/// them in LevelSprites in list order.
+/// Renders one 300x300 thumbnail per level with data in LevelSelectList, one level per loop pass,
+/// and stores them in LevelSprites in list order.
 /// </summary>
 public class LevelPreviewGenerator : MonoBehaviour
 {
@@ -37,6 +37,10 @@ public class LevelPreviewGenerator : MonoBehaviour
     {
         for (int i = 0; i < LevelSelectList.Ini.LevelList.Count; i++)
         {
+            // Entries with empty data get no thumbnail, as the level select skips them too.
+            if (LevelSelectList.Ini.LevelList[i].LevelData == "")
+                continue;
+
             // Each level waits a physics step before its grid is built, then the end of the frame
             // before the render, so the preview grid is in place when the camera draws.
             yield return new WaitForFixedUpdate();

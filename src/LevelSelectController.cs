@@ -34,7 +34,7 @@ public class LevelSelectController : MonoBehaviour
         foreach (LevelSelectData _level in LevelSelectList.Ini.LevelList)
         {
             // Entries with empty data are skipped, so indices here can drift from LevelSelectList
-            // and LevelSprites when an empty entry comes before others.
+            // when an empty entry comes before others; LevelSprites skips them too.
             if (_level.LevelData != "")
             {
                 LevelList.Add(_level.LevelData);

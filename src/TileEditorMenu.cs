@@ -95,11 +95,14 @@ public class TileEditorMenu : MonoBehaviour
                 BtnSetBlocked();
                 break;
 
+            // The spikes toggle and conveyor dropdown first take the tile's own saved values.
             case GridTileLevelEditor.GridTileEditorEffect.Spikes:
+                SpikesToggle.isOn = _tile.Effects.SpikesUp;
                 BtnSetSpikes();
                 break;
 
             case GridTileLevelEditor.GridTileEditorEffect.Conveyer:
+                ConveyerDropdown.value = "NESW".IndexOf(_tile.Effects.ConveyerDir);
                 BtnSetConveyer();
                 break;
 

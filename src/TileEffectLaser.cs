@@ -94,8 +94,11 @@ public class TileEffectLaser : TileEffect
 
         if (MovePattern != null)
         {
-            // A moving laser is hidden during the move; MoveLaser recalculates it on arrival.
+            // A moving laser is hidden during the move and drops its target, so MoveLaser's
+            // recalculation on arrival sizes the beam again even for the same target.
             LaserObject.SetBeamLength(0f);                                              // Hide laser
+            EventManager.RemoveTileWarning(TargetTile);
+            TargetTile = null;
             if (MovePattern.Count > 0 && MovePattern[0] != "")                          // Move laser around if necessary
             {
                 // Row limits mirror the constructor clamp, so the laser never enters the first or
@@ -138,5 +141,6 @@ public class TileEffectLaser : TileEffect
     {
         if (LaserObject) { TileEffectManager.DestroyLaser(LaserObject); }       // Destroy laser tile
         EventManager.OnRecalculateLasers -= RecalculateLaser;
+        EventManager.OnGameUpdate -= MoveLaser;                                 // Stop a move under way
     }
 }

@@ -69,6 +69,20 @@ public class EditorTests
         Assert.Equal("5,9|5,2|^L,3,E,N,S|S,1,2,T|P,1,5,3,6|C,3,4,S", Play.Text(host, "LevelCode"));
         Assert.True(((LevelEditorUI)host.Active<LevelEditorUI>().Single()).NewGridButton.interactable);
 
+        // A portal end given another effect takes its partner with it.
+        host.Run("click 1 5");
+        Play.Press(host, "BtnSetBlocked");
+        Play.Press(host, "BtnConfirm");
+        Assert.Equal(GridTileLevelEditor.GridTileEditorEffect.Empty, GridManagerLevelEditor.Ini.GridTiles[3, 6].Effect);
+
+        // Reopened, a tile shows its own spikes and conveyor settings, not the last tile's.
+        foreach (string command in new[] { "click 2 5", "button BtnSetSpikes", "set SpikesToggle false", "button BtnConfirm", "click 1 2", "button BtnCancel",
+            "click 2 6", "button BtnSetConveyer", "set ConveyerDropdown 1", "button BtnConfirm", "click 3 4", "button BtnCancel" })
+        {
+            Assert.Equal("", host.Run(command));
+        }
+        Assert.Equal((true, "S"), (GridManagerLevelEditor.Ini.GridTiles[1, 2].Effects.SpikesUp, GridManagerLevelEditor.Ini.GridTiles[3, 4].Effects.ConveyerDir));
+
         Play.Press(host, "BtnCopyToClipboard");
         Assert.Equal(Play.Text(host, "LevelCode"), GUIUtility.systemCopyBuffer);
         Assert.Null(Play.Text(host, "LongerThanTweet"));
@@ -84,6 +98,10 @@ public class EditorTests
         Play.Press(host, "BtnCloseMapError");
         Assert.False(GridManagerLevelEditor.GridLoaded);
         Assert.Null(Play.Text(host, "LoadMapErrorText"));
+        host.Run("clipboard not a level");
+        Play.Press(host, "BtnLoadFromClipboard");
+        Assert.Equal("not a level", Play.Text(host, "LoadMapErrorText"));
+        Play.Press(host, "BtnCloseMapError");
 
         Play.Press(host, "BtnExitEditor");
         Assert.Equal("LevelSelect", Play.State());

@@ -148,6 +148,16 @@ public class GameplayTests
         Assert.False(bishop.HasMovedThisTurn);
         Assert.Equal(1, GameManager.Stats.Turns);
 
+        // A laser that stays on its row keeps firing at the piece it hit, and shows it; a conveyor
+        // bounces a piece off one of its own side.
+        host = Play.Level("8,8|3,3|^L,2,E|C,1,5,E");
+        GridObject target = Play.Spawn(5, 2, false, Rook);
+        pawn = Play.Spawn(1, 5, false, Pawn);
+        GridObject ally = Play.Spawn(2, 5, false, Rook);
+        Play.EndTurn(host);
+        Assert.Equal((1, pawn, ally, 4), (target.Health, Play.Tile(1, 5).ChildObj, Play.Tile(2, 5).ChildObj, ally.Health));
+        Assert.Equal(5.5f, ((LaserController)host.Active<LaserController>().Single()).LaserBeam.localScale.x, 3);
+
         host = Play.Level("8,8|3,3|^");
         Play.Press(host, "BtnShowPauseMenu true");
         Play.Press(host, "BtnToggleAutoEnd");

@@ -65,6 +65,7 @@ public class MenuTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         Host host = Play.Fresh(folder);
         host.Run("key");
+        host.Frames(100);
         Audio audio = (Audio)host.Active<Audio>().First();
         AudioSource[] music = host.Active<AudioSource>().Cast<AudioSource>().Where(a => a.name.StartsWith("Music")).ToArray();
 

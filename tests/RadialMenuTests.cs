@@ -67,6 +67,18 @@ public class RadialMenuTests
         Assert.Same(knight, Play.Tile(6, 6).ChildObj);
         Assert.Equal((2, 0), (GameManager.Stats.CapPawn, GameManager.Material));
         Assert.False(GameManager.LockInteraction);
+
+        // Cancelled, both tramples leave no target or arrow behind.
+        Play.Spawn(5, 4, true, Pawn);
+        host.Run("click 6 6");
+        Play.Press(host, "BtnAbility");
+        Assert.Equal(Color.red, Play.Tile(5, 4).TileSprite.color);
+        Play.Press(host, "AbilityCancel");
+        Play.Press(host, "AbilityCancel");
+        host.Run("hover 0 7");
+        Assert.Equal(Color.white, Play.Tile(5, 4).TileSprite.color);
+        Assert.Empty(host.Active<BoardArrow>());
+        Assert.False(GameManager.LockInteraction);
     }
 
     [Fact]
@@ -101,6 +113,24 @@ public class RadialMenuTests
         Assert.Same(rook, Play.Tile(3, 6).ChildObj);
         Assert.Equal(0, GameManager.Material);
         Assert.False(GameManager.LockInteraction);
+
+        // A tile of an earlier skewer's lines is no longer a pick: nothing is paid.
+        GameManager.SetMaterial(3);
+        host.Run("click 3 6");
+        Play.Press(host, "BtnAbility");
+        host.Run("click 5 3");
+        Assert.Equal((3, true), (GameManager.Material, GameManager.LockInteraction));
+
+        // A pick that can no longer be paid for releases the board.
+        GameManager.SetMaterial(0);
+        host.Run("click 3 5");
+        Assert.Same(rook, Play.Tile(3, 6).ChildObj);
+        Assert.False(GameManager.LockInteraction);
+
+        // A skewer made without a piece does nothing.
+        CommandManager.AddActionBack(new CmdRookSkewer(null));
+        host.Frames(5);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -127,6 +157,12 @@ public class RadialMenuTests
         GridObject king = Play.Spawn(3, 3, false, King);
         GridObject pawn = Play.Spawn(5, 1, false, Pawn);
         GameManager.SetMaterial(3);
+        host.Run("click 3 3");
+        Play.Press(host, "BtnAbility");
+        Assert.Equal(Color.yellow, Play.Tile(5, 1).TileSprite.color);
+        Play.Press(host, "AbilityCancel");
+        Assert.Equal(Color.white, Play.Tile(5, 1).TileSprite.color);
+
         host.Run("click 3 3");
         Play.Press(host, "BtnAbility");
         host.Run("click 5 1");
