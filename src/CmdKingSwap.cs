@@ -59,11 +59,6 @@ public class CmdKingSwap : Command
         // or a cancel.
         if (GameManager.ChangeMaterial(-3))
         {
-            foreach (GridTile targ in Targets)
-            {
-                targ.SetKingSwap(false);
-            }
-
             // Approval is raised before the swap so ability prompts close first.
             EventManager.AbilityApprove();
             EventManager.SwapPieces(Piece.ParentTile, _tile);
@@ -77,7 +72,7 @@ public class CmdKingSwap : Command
         EventManager.OnKingSwap -= Swap;
         EventManager.OnAbilityCancel -= Complete;
 
-        // Cancelled too, the targets are cleared.
+        // Swapped or cancelled, the targets are cleared.
         foreach (GridTile targ in Targets)
         {
             targ.SetKingSwap(false);
