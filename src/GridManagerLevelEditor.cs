@@ -78,19 +78,19 @@ public class GridManagerLevelEditor : MonoBehaviour
 
         // The outer index runs to GridSize.x and the inner to GridSize.y, so GridTiles[a, b] has a
         // as the column and b as the row, both matching the local position.
-        for (int y = 0; y < GridSize.x; y++)
-            for (int x = 0; x < GridSize.y; x++)
+        for (int x = 0; x < GridSize.x; x++)
+            for (int y = 0; y < GridSize.y; y++)
             {
                 GridTileLevelEditor thisTile = Instantiate(GridTile, transform);
-                thisTile.name = $"GridTile_{y}-{x}";
-                thisTile.SetGridPos(new Vector2Int(y, x));
+                thisTile.name = $"GridTile_{x}-{y}";
+                thisTile.SetGridPos(new Vector2Int(x, y));
 
                 thisTile.transform.parent = TilePool;
-                thisTile.transform.localPosition = new Vector3(y, x, 0);
+                thisTile.transform.localPosition = new Vector3(x, y, 0);
                 // Checkerboard: squares whose index sum is even are green, so (0,0) is green and
                 // (1,0) is not.
-                thisTile.SetTileGreen((y + x) % 2 == 0);
-                GridTiles[y, x] = thisTile;
+                thisTile.SetTileGreen((x + y) % 2 == 0);
+                GridTiles[x, y] = thisTile;
             }
 
         LockTileCounterWhite = Instantiate(LockTileTemplate);

@@ -59,17 +59,17 @@ public class GridManagerPreview : MonoBehaviour
         HazardTilePool.parent = transform;
 
         // First index is the column up to GridSize.x and second is the row, as in the editor.
-        for (int y = 0; y < GridSize.x; y++)
-            for (int x = 0; x < GridSize.y; x++)
+        for (int x = 0; x < GridSize.x; x++)
+            for (int y = 0; y < GridSize.y; y++)
             {
                 GridTileLevelEditor thisTile = Instantiate(GridTile, transform);
-                thisTile.name = $"GridTile_{y}-{x}";
-                thisTile.SetGridPos(new Vector2Int(y, x));
+                thisTile.name = $"GridTile_{x}-{y}";
+                thisTile.SetGridPos(new Vector2Int(x, y));
 
                 thisTile.transform.parent = TilePool;
-                thisTile.transform.localPosition = new Vector3(y, x, 0);
-                thisTile.SetTileGreen((y + x) % 2 == 0);
-                GridTiles[y, x] = thisTile;
+                thisTile.transform.localPosition = new Vector3(x, y, 0);
+                thisTile.SetTileGreen((x + y) % 2 == 0);
+                GridTiles[x, y] = thisTile;
             }
 
         LockTileCounterWhite = Instantiate(LockTileTemplate);
