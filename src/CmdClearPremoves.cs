@@ -1,12 +1,7 @@
-using System.Collections.Generic;
-
 public class CmdClearPremoves : Command
 {
     public override void Execute()
     {
-        // This list is filled by nothing in this method.
-        List<Command> AddedCommands = new List<Command>();
-        
         GridTile Tile;
 
         for(int j = GridManager.Ini.GridSize.y -1; j >= 0; j --)

@@ -281,8 +281,6 @@ public class GridManagerLevelEditor : MonoBehaviour
     {
         try
         {
-            List<TileEffect> results = new List<TileEffect>();
-
             // Text after the first '^' only; a code without '^' throws here and returns false.
             string[] split = _data.Split('^')[1].Split('|');
 

@@ -144,8 +144,6 @@ public class GridManagerPreview : MonoBehaviour
     {
         try
         {
-            List<TileEffect> results = new List<TileEffect>();
-
             // Text after the first '^' only; a code without '^' throws and returns false.
             string[] split = _data.Split('^')[1].Split('|');
 
