@@ -31,7 +31,7 @@ public class Audio : MonoBehaviour
         //Audio Children
         musicSources = new AudioSource[2];
         // Exactly two sources; indexes flip between 0 and 1 via 1 - index.
-        for (int i = 0; i < 2; i ++)
+        for (int i = 0; i < musicSources.Length; i ++)
         {
             GameObject newMusicSource = new GameObject("MusicSource" + (i + 1));
             musicSources[i] = newMusicSource.AddComponent<AudioSource>();
