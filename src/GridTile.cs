@@ -102,7 +102,7 @@ public class GridTile : MonoBehaviour
     private void FixedUpdate()
     {
         // The pickup bobs only while a sprite is assigned.
-        if (!((PickupSprite.sprite == null)))
+        if (PickupSprite.sprite != null)
         {
             PickupSprite.transform.localPosition = new Vector3(0, Mathf.Sin(Time.time) * 0.05f, -0.2f);
         }
@@ -150,7 +150,7 @@ public class GridTile : MonoBehaviour
     {
         // Entering any tile while a press is held turns the press into a drag and disables hover
         // effects below.
-        if ((DragStart != null))
+        if (DragStart != null)
         {
             DragEnd = this;
             DragLock = true;
@@ -408,7 +408,7 @@ public class GridTile : MonoBehaviour
         SetTileColor((_b) ? Color.black : Color.white);
         if (_b)
         {
-            LockedTileSpriteHolder = Instantiate<LockedTileSprite>(LockedTileSpritePrefab);
+            LockedTileSpriteHolder = Instantiate(LockedTileSpritePrefab);
             LockedTileSpriteHolder.transform.parent = this.transform;
             LockedTileSpriteHolder.transform.localPosition = Vector3.back * 0.2f;
             // The lock sprite on the bottom row uses its black variant.

@@ -29,7 +29,7 @@ public class TilePickupManager : MonoBehaviour
     public static void TriggerPickups()
     {
         List<GridTile> removalTiles = new List<GridTile>();                  // Cache tiles where we should remove the pickup after
-        foreach (System.Collections.Generic.KeyValuePair<GridTile, PickupType> pickup in PickupList) // Go through all valid pickups
+        foreach (KeyValuePair<GridTile, PickupType> pickup in PickupList) // Go through all valid pickups
         {
             // A pickup is used up by any piece standing on it, even when black pieces gain nothing
             // from it.
@@ -79,7 +79,7 @@ public class TilePickupManager : MonoBehaviour
     public static void ClearPickups()
     {
         // Sprites are cleared before the dictionary so each tile's visual goes with its entry.
-        foreach (System.Collections.Generic.KeyValuePair<GridTile, PickupType> pickup in PickupList) { pickup.Key.SetPickupSprite(null); } // Clear sprites
+        foreach (KeyValuePair<GridTile, PickupType> pickup in PickupList) { pickup.Key.SetPickupSprite(null); } // Clear sprites
         PickupList.Clear();                                                         // Clear our list of tiles
     }
 }

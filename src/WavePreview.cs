@@ -41,7 +41,7 @@ public class WavePreview : MonoBehaviour
                 Icon.GetComponent<Image>().sprite = GameAssets.ActiveSprites.ReturnSprite(_pieces[i], true);
 
                 //Position
-                Icon.transform.localPosition = new Vector3(75f * ((float)i / (float)_pieces.Count), 0f, 0f);
+                Icon.transform.localPosition = new Vector3(75f * ((float)i / _pieces.Count), 0f, 0f);
                 Icon.transform.localScale = Vector3.one * 0.75f;
 
                 //Store Icon
